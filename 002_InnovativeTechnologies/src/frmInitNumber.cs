@@ -1,0 +1,25 @@
+using System;
+using System.Windows.Forms;
+
+namespace InnovativeTechnologies
+{
+    public partial class frmInitNumber : Form
+    {
+        public frmInitNumber()
+        {
+            InitializeComponent();
+        }
+
+        private void btnOK_Click(object sender, EventArgs e)
+        {
+            int _randomSeed = Settings.GameSettings.RandomSequenceSeed;
+
+            if (txtInitNumber.Text != "") _randomSeed = Convert.ToInt32(txtInitNumber.Text);
+
+            Settings.GameSettings.ChangeRandomSequenceSeed(AppCtrl.SettingsFilePath, _randomSeed);
+
+            Close();
+        }
+        
+    }
+}
