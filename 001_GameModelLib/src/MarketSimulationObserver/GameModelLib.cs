@@ -2797,6 +2797,12 @@ namespace GameModelLib
                                     roundNumber, currPlName, lstGameData);
                             AddMetricAtRound("AverageProfit", averageProfit,
                                     roundNumber, currPlName, lstGameData);
+
+                            totalPrice += referencePrice;
+                            totalCost += cost;
+                            totalProfit += profit;
+                            totalRevenue += revenue;
+                            totalSales += quantity;
                         }
                     }
 

@@ -44,6 +44,10 @@ namespace PriceEquilibriumLib
 		void Run();
 	}
 
+	public interface IReferencePriceCalcSettings
+	{
+	}
+
 	public interface IReferencePricesCalculator
 	{
 		IReferencePriceCalcSettings RefPriceCalcSettings { get; set; }
