@@ -7,7 +7,6 @@ using System.Windows.Forms.DataVisualization.Charting;
 using System.Drawing;
 using System.Text;
 using Settings;
-using LKM;
 using GameModelLib;
 using PriceEquilibriumLib;
 using EquationsSystemSolverLib;

@@ -24,7 +24,7 @@ namespace InnovativeTechnologies
             TechnologyCreditHistoryItem[] technologiesCreditUnused = chartSettings.TechCreditItemsUnused.Where(tech => tech.TechnologyName != GameSettings.BaseTechnologyName).ToArray();
             TechnologyCreditHistoryItem[] technologiesCreditForecasted = chartSettings.TechCreditItemsForecasted.Where(tech => tech.TechnologyName != GameSettings.BaseTechnologyName).ToArray();
 
-            double[] techPaymentPlan = chartSettings.TechPaymentPlanCurrPlayerA.Clone() as double[];
+            var techPaymentPlan = chartSettings.TechPaymentPlanCurrPlayerA.Clone();
 
             int inUseCount = technologiesCreditUsingBefore.Length;
             int unusedCount = technologiesCreditUnused.Length;

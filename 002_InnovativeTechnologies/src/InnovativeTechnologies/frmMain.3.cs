@@ -1,5 +1,4 @@
 using GameModelLib;
-using LKM;
 using Settings;
 using System;
 using System.Collections.Generic;

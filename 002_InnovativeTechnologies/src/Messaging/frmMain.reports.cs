@@ -5,7 +5,6 @@ using System.IO;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Windows.Forms.DataVisualization.Charting;
-using LKM;
 using GameModelLib;
 using Settings;
 
@@ -160,8 +159,8 @@ namespace InnovativeTechnologies
             return result;
         }
 
-        private void SetChartParameters(Chart chart, bool isSecondaryYEnabled, string chartTitle, string axisXTitle, 
-                                        string mainAxisYTitle, string secondaryAxisYTitle)
+        private void SetChartParameters(Chart chart, bool isSecondaryYEnabled, string chartTitle = "", string axisXTitle = "", 
+                                        string mainAxisYTitle = "", string secondaryAxisYTitle = "")
         {
             chart.BackGradientStyle = GradientStyle.TopBottom;
             chart.BackColor = Color.AliceBlue;
@@ -232,7 +231,7 @@ namespace InnovativeTechnologies
         }
 
         private void SetChartAreaParameters(Chart chart, string chartAreaName, bool isSecondaryYEnabled, string chartTitle, 
-                                            string axisXTitle, string mainAxisYTitle, string secondaryAxisYTitle)
+                                            string axisXTitle, string mainAxisYTitle, string secondaryAxisYTitle = "")
         {
             chart.BackGradientStyle = GradientStyle.TopBottom;
             chart.BackColor = Color.AliceBlue;

@@ -84,7 +84,7 @@ namespace InnovativeTechnologies
 			//		create chart series for each firm in the region ==========
 
 			//		create chart series for current player ===================
-			GetCompanyNameForCharts(username);
+			GetFirmNameForCharts(username);
 
 			chart1.Series.Add(currFirm);
 			chart1.Series[currFirm].ChartType = SeriesChartType.Spline;

@@ -3,15 +3,12 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using GameModelLib;
-using GameModelLib.Presenters;
 using System.Resources;
 using System.Drawing;
 using System.Windows.Forms.DataVisualization.Charting;
 using System.Xml.Linq;
-using LKM;
 using Settings;
 using PriceEquilibriumLib;
-using EquationSystemSolverLib;
 using EquationsSystemSolverLib;
 
 namespace InnovativeTechnologies

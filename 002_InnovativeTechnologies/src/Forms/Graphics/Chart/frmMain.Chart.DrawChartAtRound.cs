@@ -17,7 +17,7 @@ namespace InnovativeTechnologies
 			string companyName = GetCompanyNameByCompoundName(userName);
 			string regionName = GetRegionNameByCompoundName(userName);
 
-			int round = this.AppCtrl.CurrentRoundNumber - 1;
+			int round = AppCtrl.CurrentRoundNumber - 1;
 
 			List<string> playersNamesList = GameModelLib.GameModel.GetPlayersNamesAtRound(this._lstGameData, round);
 			List<string> namesList = GameModelLib.GameModel.GetCompanyNamesAtRound(round, this._lstGameData);
@@ -72,7 +72,7 @@ namespace InnovativeTechnologies
 			string companyName = GetCompanyNameByCompoundName(userName);
 			string regionName = GetRegionNameByCompoundName(userName);
 
-			int round = this.AppCtrl.CurrentRoundNumber - 1;
+			int round = AppCtrl.CurrentRoundNumber - 1;
 
 			List<string> playersNamesList = GameModelLib.GameModel.GetPlayersNamesAtRound(this._lstGameData, round);
 			List<string> namesList = GameModelLib.GameModel.GetCompanyNamesAtRound(round, this._lstGameData);
@@ -127,7 +127,7 @@ namespace InnovativeTechnologies
 			string companyName = GetCompanyNameByCompoundName(userName);
 			string regionName = GetRegionNameByCompoundName(userName);
 
-			int round = this.AppCtrl.CurrentRoundNumber - 1;
+			int round = AppCtrl.CurrentRoundNumber - 1;
 
 			List<string> playersNamesList = GameModelLib.GameModel.GetPlayersNamesAtRound(this._lstGameData, round);
 			List<string> namesList = GameModelLib.GameModel.GetCompanyNamesAtRound(round, this._lstGameData);
@@ -182,7 +182,7 @@ namespace InnovativeTechnologies
 			string companyName = GetCompanyNameByCompoundName(userName);
 			string regionName = GetRegionNameByCompoundName(userName);
 
-			int round = this.AppCtrl.CurrentRoundNumber - 1;
+			int round = AppCtrl.CurrentRoundNumber - 1;
 
 			List<string> playersNamesList = GameModelLib.GameModel.GetPlayersNamesAtRound(this._lstGameData, round);
 			List<string> namesList = GameModelLib.GameModel.GetCompanyNamesAtRound(round, this._lstGameData);
@@ -252,7 +252,7 @@ namespace InnovativeTechnologies
 			string companyName = GetCompanyNameByCompoundName(userName);
 			string regionName = GetRegionNameByCompoundName(userName);
 
-			int round = this.AppCtrl.CurrentRoundNumber - 1;
+			int round = AppCtrl.CurrentRoundNumber - 1;
 
 			List<string> playersNamesList = GameModelLib.GameModel.GetPlayersNamesAtRound(this._lstGameData, round);
 			List<string> namesList = GameModelLib.GameModel.GetCompanyNamesAtRound(round, this._lstGameData);
@@ -322,7 +322,7 @@ namespace InnovativeTechnologies
 			string companyName = GetCompanyNameByCompoundName(userName);
 			string regionName = GetRegionNameByCompoundName(userName);
 
-			int round = this.AppCtrl.CurrentRoundNumber - 1;
+			int round = AppCtrl.CurrentRoundNumber - 1;
 
 			List<string> playersNamesList = GameModelLib.GameModel.GetPlayersNamesAtRound(this._lstGameData, round);
 			List<string> namesList = GameModelLib.GameModel.GetCompanyNamesAtRound(round, this._lstGameData);
@@ -379,7 +379,7 @@ namespace InnovativeTechnologies
 			string companyName = GetCompanyNameByCompoundName(userName);
 			string regionName = GetRegionNameByCompoundName(userName);
 
-			int round = this.AppCtrl.CurrentRoundNumber - 1;
+			int round = AppCtrl.CurrentRoundNumber - 1;
 
 			List<string> playersNamesList = GameModelLib.GameModel.GetPlayersNamesAtRound(this._lstGameData, round);
 			List<string> namesList = GameModelLib.GameModel.GetCompanyNamesAtRound(round, this._lstGameData);

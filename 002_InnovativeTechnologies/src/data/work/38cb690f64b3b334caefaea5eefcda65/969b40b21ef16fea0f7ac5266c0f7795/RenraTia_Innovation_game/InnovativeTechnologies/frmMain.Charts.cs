@@ -139,9 +139,9 @@ namespace InnovativeTechnologies
             chart1.ChartAreas[0].AxisY2.Maximum = 1;
 
             SetChartParameters(chart1, true, _chrtTitleMarketingExpenditures,
-                rXAxisTitle: "Раунды",
-                rYAxisTitle: "Затраты на маркетинг",
-                rY2AxisTitle: "Маркетинговая активность");
+                axisXTitle: "Раунды",
+                mainAxisYTitle: "Затраты на маркетинг",
+                secondaryAxisYTitle: "Маркетинговая активность");
 
             chart1.Series.Clear();
             chart1.Annotations.Clear();
@@ -338,7 +338,7 @@ namespace InnovativeTechnologies
             var yTitle =AppCtrl.ResString("axisTitleSalesInUnits");
 
 
-            SetChartParameters(chart1, false, _chrtTitleInnovationDiffusion, rXAxisTitle: xTitle, rYAxisTitle: yTitle);
+            SetChartParameters(chart1, false, _chrtTitleInnovationDiffusion, axisXTitle: xTitle, mainAxisYTitle: yTitle);
 
             chart1.Series.Clear();
             chart1.Annotations.Clear();
