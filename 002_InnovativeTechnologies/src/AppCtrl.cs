@@ -18,8 +18,7 @@ namespace InnovativeTechnologies
     /// </summary>
     public enum TechnologySelectionMode
     {
-        RandomTechnology,
-        NewestTechnology
+        RandomTechnology
     }
 
     /// <summary>
@@ -58,15 +57,11 @@ namespace InnovativeTechnologies
         public static Random RndGen { get; private set; }
 
         /// <summary>
-        /// Новые технологии, появившиеся к текущему раунду (без базовой)
+        /// Новые технологии, появившиеся к текущему раунду (без базовой), которые игрок-человек еще не использовал
         /// </summary>
         public static List<Technology> ActiveUserAvailableTechnologies
         {
-            get
-            {
-                return TechnologiesData.Where(tech => tech.Name != GameSettings.BaseTechnologyName
-                                                      && tech.StartTimeMoment <= CurrentRoundNumber).ToList();
-            }
+            get { return GetPlayerAvailableTechnologies(CurrentLoggedInUserName); }
         }
 
         public AbstractDecisionMaker DecisionMaker
@@ -85,7 +80,8 @@ namespace InnovativeTechnologies
         #region Constructors
         static AppCtrl()
         {
-            string programDir = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
+            // CodeBase, а не Location: папка самой программы, а не ее теневой копии
+            string programDir = Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().CodeBase).LocalPath);
             SettingsFilePath = Path.Combine(programDir, "GameSettings.xml");
             UsersFilePath = Path.Combine(programDir, "Users.xml");
 
@@ -126,7 +122,6 @@ namespace InnovativeTechnologies
         /// </summary>
         public static void ResetGame()
         {
-            LoadSettings();
             CreateNewGameFiles();
             GameData = LoadGameData(GameSettings.FilenameUserReports);
             CurrentRoundNumber = GameSettings.StartRoundNumber;
@@ -237,17 +232,24 @@ namespace InnovativeTechnologies
         }
 
         /// <summary>
-        /// Выбор роботом новой технологии из доступных в текущем раунде (кроме той, что он уже использует)
+        /// Новые технологии, появившиеся к текущему раунду (без базовой), которые игрок еще не использовал
+        /// </summary>
+        private static List<Technology> GetPlayerAvailableTechnologies(string playerName)
+        {
+            return TechnologiesData.Where(tech => tech.Name != GameSettings.BaseTechnologyName
+                                                  && tech.StartTimeMoment <= CurrentRoundNumber
+                                                  && !GameData.Any(round => round.PlayerAnswers.Any(ans => ans.PlayerName == playerName
+                                                                                                 && ans.PlayerTechnology.Name == tech.Name))).ToList();
+        }
+
+        /// <summary>
+        /// Выбор роботом новой технологии из доступных ему в текущем раунде
         /// </summary>
         public static Technology GetNewestPlayerTechnology(string playerName, double rndNumber, TechnologySelectionMode mode)
         {
-            string playerTechnologyName = GameModel.GetPlayerTechnologyName(playerName, CurrentRoundNumber - 1, GameData);
-            List<Technology> technologies = ActiveUserAvailableTechnologies.Where(tech => tech.Name != playerTechnologyName).ToList();
+            List<Technology> technologies = GetPlayerAvailableTechnologies(playerName);
             if (technologies.Count == 0)
                 return GetTechnologyByName(GameSettings.BaseTechnologyName);
-
-            if (mode == TechnologySelectionMode.NewestTechnology)
-                return GetNewestTechnology(technologies);
 
             int index = GameModel.GetRandomSampleElementIndex(technologies.ToArray(), rndNumber);
             if (index < 0)

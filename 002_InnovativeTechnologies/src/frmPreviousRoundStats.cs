@@ -23,7 +23,7 @@ namespace InnovativeTechnologies
             if (roundStats == null)
                 return;
 
-            lvwRoundStats.Columns.Add("Player", 120);
+            lvwRoundStats.Columns.Add(AppCtrl.ResString("rptColHdrPlayer"), 120);
             lvwRoundStats.Columns.Add(AppCtrl.ResString("rptColHdrTechnology"), 120);
             string[] metricNames = roundStats.PlayerAnswers[0].Metrics.Select(metric => metric.MetricName).ToArray();
             foreach (string metricName in metricNames)
