@@ -145,7 +145,7 @@ namespace InnovativeTechnologies
             this.toolStripLabel1.Text = "Price:";
             this.toolStripLabel1.Click += new System.EventHandler(this.toolStripLabel1_Click);
             this.txtPrice.Name = "txtPrice";
-            this.txtPrice.Size = new System.Drawing.Size(80, 25);
+            this.txtPrice.TextBox.MinimumSize = new System.Drawing.Size(80, 0);
             this.toolStripLabel2.Name = "toolStripLabel2";
             this.toolStripLabel2.Text = "Technology:";
             this.cmbxTechnology.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
