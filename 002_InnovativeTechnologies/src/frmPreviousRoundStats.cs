@@ -29,7 +29,7 @@ namespace InnovativeTechnologies
             foreach (string metricName in metricNames)
                 lvwRoundStats.Columns.Add(metricName, 90);
 
-            foreach (PlayerAnswer answer in roundStats.PlayerAnswers)
+            foreach (PlayerAnswer answer in roundStats.PlayerAnswers.Where(ans => ans.Type == "Player"))
             {
                 ListViewItem item = lvwRoundStats.Items.Add(answer.PlayerName);
                 item.SubItems.Add(answer.PlayerTechnology == null ? "" : answer.PlayerTechnology.Name);

@@ -229,8 +229,8 @@ namespace InnovativeTechnologies
             }
             DrawChart(_selectedChartMenuName, _selectedChartTitle);
 
-            mnuContinueGame.Enabled = true;
-            toolBtnContinueGame.Enabled = true;
+            mnuContinueGame.Enabled = AppCtrl.GameState == "ContinueGame";
+            toolBtnContinueGame.Enabled = AppCtrl.GameState == "ContinueGame";
             FillAvailableTechnologiesList();
 
             (toolStrip1.Items["cmbxTechnology"] as ToolStripComboBox).SelectedIndex = (toolStrip1.Items["cmbxTechnology"] as ToolStripComboBox)
