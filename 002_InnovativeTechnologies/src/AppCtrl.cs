@@ -71,7 +71,7 @@ namespace InnovativeTechnologies
         }
 
         // История платежей - рядом с файлом результатов (как в frmMain.button1_Click)
-        private static string PaymentHistoryFilePath
+        public static string PaymentHistoryFilePath
         {
             get { return Path.GetDirectoryName(GameSettings.FilenameUserReports) + Path.DirectorySeparatorChar + PaymentHistoryFilename; }
         }

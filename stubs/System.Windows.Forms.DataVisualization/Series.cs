@@ -145,10 +145,6 @@ namespace System.Windows.Forms.DataVisualization.Charting
 
         private static double ToDouble(object value)
         {
-            if (value is DateTime)
-            {
-                return ((DateTime)value).ToOADate();
-            }
             return Convert.ToDouble(value, CultureInfo.InvariantCulture);
         }
     }

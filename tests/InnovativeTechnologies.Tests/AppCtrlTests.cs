@@ -13,11 +13,6 @@ namespace InnovativeTechnologies.Tests
 {
     public class AppCtrlTests
     {
-        static string PaymentHistoryFile
-        {
-            get { return Path.GetDirectoryName(GameSettings.FilenameUserReports) + Path.DirectorySeparatorChar + "PaymentHistory.xml"; }
-        }
-
         // A new game in the Random mode with the shipped seed, as btnStartGame_Click starts it
         static AppCtrl StartGame()
         {
@@ -35,7 +30,7 @@ namespace InnovativeTechnologies.Tests
         {
             AbstractDecisionMaker dm = appCtrl.DecisionMaker;
             List<RoundStats> lstGameData = AppCtrl.GameData;
-            PlayerPaymentHistory paymentHistory = AppCtrl.LoadPlayerPaymentHistory(PaymentHistoryFile).Clone();
+            PlayerPaymentHistory paymentHistory = AppCtrl.LoadPlayerPaymentHistory(AppCtrl.PaymentHistoryFilePath).Clone();
             List<string> listRobots = dm.GetRobotNames();
             List<PairPlayerTechnology> technologyPlayer = new List<PairPlayerTechnology>();
 
@@ -80,7 +75,7 @@ namespace InnovativeTechnologies.Tests
                 AppCtrl.SavePlayersAnswersAtRound(GameSettings.FilenameUserAnswers, AppCtrl.CurrentRoundNumber, answer1);
             }
 
-            AppCtrl.SavePlayerPaymentHistory(PaymentHistoryFile, paymentHistory);
+            AppCtrl.SavePlayerPaymentHistory(AppCtrl.PaymentHistoryFilePath, paymentHistory);
             AppCtrl.ProcessDataAtRound();
 
             return technologyPlayer.Where(pair => pair.TechnologyName != GameSettings.BaseTechnologyName)
@@ -151,7 +146,7 @@ namespace InnovativeTechnologies.Tests
             int roundNumber = AppCtrl.CurrentRoundNumber;
             Technology tech = AppCtrl.TechnologiesData[1];
 
-            PlayerPaymentHistory history = AppCtrl.LoadPlayerPaymentHistory(PaymentHistoryFile);
+            PlayerPaymentHistory history = AppCtrl.LoadPlayerPaymentHistory(AppCtrl.PaymentHistoryFilePath);
             Assert.Equal(GameModel.GetCompoundActiveUsernames(AppCtrl.UsersFilePath), history.PaymentHistoryItems.Select(item => item.PlayerName));
             Assert.All(history.PaymentHistoryItems, item =>
             {
@@ -162,8 +157,8 @@ namespace InnovativeTechnologies.Tests
             TechnologyPaymentPlan plan = appCtrl.DecisionMaker.PlanPaymentsByCredit(player, roundNumber, tech.Name);
             Assert.True(plan.IsPurchase);
             AppCtrl.UpdateTechnologyPaymentHistory(history, plan);
-            AppCtrl.SavePlayerPaymentHistory(PaymentHistoryFile, history);
-            PlayerPaymentHistory loaded = AppCtrl.LoadPlayerPaymentHistory(PaymentHistoryFile);
+            AppCtrl.SavePlayerPaymentHistory(AppCtrl.PaymentHistoryFilePath, history);
+            PlayerPaymentHistory loaded = AppCtrl.LoadPlayerPaymentHistory(AppCtrl.PaymentHistoryFilePath);
 
             for (int round = 1; round <= GameSettings.MaxQRounds; round++)
             {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using GameModelLib;
@@ -136,8 +135,7 @@ namespace InnovativeTechnologies
 
         private PlayerPaymentHistory GetPlayerPaymentHistory()
         {
-            string pathFileReports = Path.GetDirectoryName(GameSettings.FilenameUserReports) + Path.DirectorySeparatorChar + "PaymentHistory.xml";
-            return AppCtrl.LoadPlayerPaymentHistory(pathFileReports);
+            return AppCtrl.LoadPlayerPaymentHistory(AppCtrl.PaymentHistoryFilePath);
         }
 
         private void FillAvailableTechnologiesList()
