@@ -151,6 +151,10 @@ namespace InnovativeTechnologies.Tests
         [Fact]
         public void ManualRoundTakesTheTypedPriceAndRefusesAnEmptyOne()
         {
+            // What if? on the just-made window, before any chart is drawn
+            Do("btnAnalyzeWhatIf_Click");
+            Assert.NotEmpty(Chart1.Series);
+
             SelectMode("decisionMethodManual");
             Do("btnStartGame_Click");
             Assert.True(Tool("txtPrice").Enabled);
@@ -373,6 +377,8 @@ namespace InnovativeTechnologies.Tests
                     Field<FolderBrowserDialog>(dialog, "fbdSelectReportsFolder").SelectedPath = folder;
                     ClickButton(dialog, btnGenerate.Text);
                 }
+                else if (dialog is frmSaveReport && _dialogTexts.Count(text => text == dialog.Text) == 2)
+                    ClickButton(dialog, "Отмена");
                 else
                     return false;
                 return true;
@@ -383,6 +389,7 @@ namespace InnovativeTechnologies.Tests
 
             Do("mnuSaveReports_Click");
             Assert.True(generated);
+            Assert.Equal(2, _dialogTexts.Count(text => text == "Создать отчет")); // Отмена closed it
             Assert.Equal(1 + 3 * 4, File.ReadAllLines(Path.Combine(folder, "RptGameSummary_AllRounds.csv")).Length);
             string[] round2 = File.ReadAllLines(Path.Combine(folder, "RptGameSummary_Round2.csv"));
             Assert.Equal(1 + 4, round2.Length);

@@ -165,6 +165,7 @@ namespace InnovativeTechnologies
             this.lblLastRoundStats.Name = "lblLastRoundStats";
 
             // chart1
+            this.chart1.ChartAreas.Add(new System.Windows.Forms.DataVisualization.Charting.ChartArea("ChartArea1"));
             this.chart1.Dock = System.Windows.Forms.DockStyle.Fill;
             this.chart1.Name = "chart1";
 

@@ -81,6 +81,7 @@ namespace InnovativeTechnologies
             this.btnGenerateReports.Click += new System.EventHandler(this.btnGenerateReports_Click);
 
             // btnCancel
+            this.btnCancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;
             this.btnCancel.Location = new System.Drawing.Point(217, 152);
             this.btnCancel.Name = "btnCancel";
             this.btnCancel.Size = new System.Drawing.Size(75, 23);
