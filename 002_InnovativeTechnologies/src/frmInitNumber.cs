@@ -14,7 +14,7 @@ namespace InnovativeTechnologies
         {
             int _randomSeed = Settings.GameSettings.RandomSequenceSeed;
 
-            if (txtInitNumber.Text != "") _randomSeed = Convert.ToInt32(txtInitNumber.Text);
+            if (txtInitNumber.Text != "" && !int.TryParse(txtInitNumber.Text, out _randomSeed)) return;
 
             Settings.GameSettings.ChangeRandomSequenceSeed(AppCtrl.SettingsFilePath, _randomSeed);
 

@@ -154,6 +154,15 @@ namespace InnovativeTechnologies.Tests
                 Assert.All(item.TechnologyHistoryItems, t => Assert.Equal(new double[GameSettings.MaxQRounds], t.MonthPaymentNatural));
             });
 
+            Assert.Equal(0, GameModel.GetTechnologyCreditEnd(player, tech, history));
+
+            // the economy of a new technology: the unit cost falls at the base technology's rate, or at the new one's
+            double[] economy = appCtrl.DecisionMaker.GetEconomyForecast(player, roundNumber, tech.Name, AppCtrl.GameData);
+            double baseCoeff = AppCtrl.GetTechnologyByName(GameSettings.BaseTechnologyName).DecreaseCoefficient;
+            double unitCost = GameModel.GetMetricAtRound("UnitCost", roundNumber - 1, player, AppCtrl.GameData);
+            double sales = GameModel.GetSalesForecast(player, roundNumber + 1, GameModel.GetMetricAtRound("MarketShare", roundNumber - 1, player, AppCtrl.GameData));
+            Assert.Equal(unitCost * (Math.Pow(baseCoeff, 2) - Math.Pow(tech.DecreaseCoefficient, 2)) * sales, economy[1], 6);
+
             TechnologyPaymentPlan plan = appCtrl.DecisionMaker.PlanPaymentsByCredit(player, roundNumber, tech.Name);
             Assert.True(plan.IsPurchase);
             AppCtrl.UpdateTechnologyPaymentHistory(history, plan);

@@ -159,6 +159,13 @@ namespace InnovativeTechnologies.Tests
             Do("btnStartGame_Click");
             Assert.True(Tool("txtPrice").Enabled);
 
+            // What if? in the first round: the market area's range holds every technology
+            Do("btnAnalyzeWhatIf_Click");
+            ChartArea market = Chart1.ChartAreas["TechnologiesMarket"];
+            Assert.True(market.AxisY.Minimum < market.AxisY.Maximum);
+            Assert.All(Chart1.Series.Where(series => series.ChartArea == market.Name && series.ChartType == SeriesChartType.Point).SelectMany(series => series.Points),
+                point => Assert.InRange(point.YValues[0], market.AxisY.Minimum, market.AxisY.Maximum));
+
             Tool("txtPrice").Text = "";
             Do("button1_Click");
             Assert.Equal(2, AppCtrl.CurrentRoundNumber);
@@ -188,6 +195,30 @@ namespace InnovativeTechnologies.Tests
             Assert.Contains(AppCtrl.ResString("seriesNameTechUsageForecasted") + " TechnologyD", seriesNames);
             Assert.Contains("TechnologyA: " + AppCtrl.ResString("seriesNameTechnologyUsage"), seriesNames);
             Assert.Contains("TechnologyB: " + AppCtrl.ResString("seriesNameTechnologyCredit"), seriesNames);
+        }
+
+        // A small loss of the human next to the robots' larger profits: every bar stays within its area's axis
+        [Fact]
+        public void ProfitBarsStayWithinTheAxesWhenAFirmMakesALoss()
+        {
+            SelectMode("decisionMethodManual");
+            Do("btnStartGame_Click");
+            Tool("txtPrice").Text = "190";
+            Do("button1_Click");
+            Assert.True(PlayerMetric("Profit", 2) < 0);
+
+            string[][] charts = { new[] { "mnuLastRoundDecisionCharts", "chrtTitleLastRoundStatistics" },
+                new[] { "mnuLastRoundDecisionCharts", "chrtTitleLastRoundProfit" }, new[] { "mnuInnovationCharts", "chrtTitleProfitDynamics" } };
+            foreach (string[] chart in charts)
+            {
+                DrawChart(chart[0], chart[1]);
+                SeriesChartType[] valueTypes = { SeriesChartType.Bar, SeriesChartType.Line, SeriesChartType.Spline };
+                foreach (Series series in Chart1.Series.Where(series => valueTypes.Contains(series.ChartType) && series.YAxisType == AxisType.Primary))
+                {
+                    Axis axisY = Chart1.ChartAreas[series.ChartArea == "" ? Chart1.ChartAreas[0].Name : series.ChartArea].AxisY;
+                    Assert.All(series.Points, point => Assert.InRange(point.YValues[0], axisY.Minimum - 1e-6, axisY.Maximum + 1e-6));
+                }
+            }
         }
 
         [Fact]
@@ -235,12 +266,19 @@ namespace InnovativeTechnologies.Tests
         public void InitialNumberIsWrittenAndReplaysTheSameGame()
         {
             string typed = "17";
+            Exception okError = null;
             _onDialog = dialog =>
             {
-                if (!(dialog is frmInitNumber))
+                if (!(dialog is frmInitNumber) || typed == null)
                     return false;
                 Field<TextBox>(dialog, "txtInitNumber").Text = typed;
-                ClickButton(dialog, "OK");
+                if (typed != "abc")
+                    ClickButton(dialog, "OK");
+                else
+                {
+                    try { Field<Button>(dialog, "btnOK").PerformClick(); } catch (Exception ex) { okError = ex; }
+                    typed = null;
+                }
                 return true;
             };
             Func<double[]> playGame = () =>
@@ -257,6 +295,14 @@ namespace InnovativeTechnologies.Tests
             Assert.Equal(17, GameSettings.RandomSequenceSeed);
             typed = "";
             Do("cmdInitialNumber_Click");
+            GameSettings.ReadSettingsFromFile(AppCtrl.SettingsFilePath);
+            Assert.Equal(17, GameSettings.RandomSequenceSeed);
+            // text that is not a number: OK leaves the dialog open, and the next tick closes it
+            typed = "abc";
+            int visits = _dialogTexts.Count;
+            Do("cmdInitialNumber_Click");
+            Assert.Null(okError);
+            Assert.Equal(new[] { _dialogTexts[0], _dialogTexts[0] }, _dialogTexts.Skip(visits));
             GameSettings.ReadSettingsFromFile(AppCtrl.SettingsFilePath);
             Assert.Equal(17, GameSettings.RandomSequenceSeed);
 

@@ -55,6 +55,17 @@ namespace InnovativeTechnologies.Tests
 			}
 			Assert.Equal(1.0, nash.EquilibriumOutput.MarketShares.Sum(), 9);
 			Assert.Equal(volume, nash.EquilibriumOutput.Quantities.Sum(), 6);
+
+			// no sample gives admissible prices (no solver step from prices that leave every utility negative): the search starts from their means
+			var finder = new DefaultInitialPricesFinder
+			{
+				SourcePrices = new[] { new double[] { 500, 520 }, new double[] { 510, 530 }, new double[] { 520, 540 }, new double[] { 530, 550 } },
+				RefPriceCalcSettings = refSettings,
+				EquilibriumSearchSettings = search,
+				SystemSolverSettings = new NewtonRaphsonSettings { MaxIterations = 0, Precision = 1e-5 }
+			};
+			finder.Run();
+			Assert.Equal(new double[] { 510, 520, 530, 540 }, finder.Result);
 		}
 
 		static EquationsSystemSolver Solver(int maxIterations, double[] init, params Func<double[], double[], double>[] f)
@@ -254,6 +265,44 @@ namespace InnovativeTechnologies.Tests
 			Assert.Equal(60.0, M("Quality", "Firm1", data), 9);
 			Assert.Equal(70.0, M("Quality", "Firm4", data), 9);
 			Assert.Equal(81.0, M("AverageProductionCost", "Firm4", data), 9);
+			// round 1 holds the player's metrics in another order than round 2
+			Assert.Equal(100 + 90.0, GameModel.GetCumulativeMetricByRound(2, "UnitProductionCost", "Firm1", data), 9);
+		}
+
+		[Fact]
+		public void RunSalesModelPaysTheDebtOffInTheLastRoundAndKeepsAnEmptyStockFinite()
+		{
+			var data = GameData();
+			data[0].RoundNumber = 18;
+			data[1].RoundNumber = 19;
+			data[1].PlayerAnswers[0].Metrics.Single(m => m.MetricName == "Order").MetricValue = 0;
+			GameModel.RunSalesModel(data);
+
+			Func<string, string, double> m19 = (metric, player) => GameModel.GetMetricAtRound(metric, 19, player, data);
+			foreach (string n in Players)
+			{
+				Assert.Equal(1700.0, m19("RDPayment", n), 6);
+				Assert.Equal(0.0, m19("TotalTechnologyDebt", n), 6);
+				Assert.Equal(1700.0 * GameSettings.CreditAnnualPercent, m19("PercentPayment", n), 6);
+			}
+			Assert.Equal(0.0, m19("Sales", "Firm1"));
+			Assert.Equal(0.0, m19("InventoryCost", "Firm1"));
+			Assert.Equal(0.0, m19("Cost", "Firm1"));
+			Assert.Equal(0.0, m19("TotalProfit", "Firm1"));
+		}
+
+		[Fact]
+		public void RoundStatsAndRDCostReadEachPlayersOwnAnswer()
+		{
+			var data = GameData();
+			// an answer whose technology is not known yet
+			var round = new RoundStats(2, data[1].PlayerAnswers.Concat(new[] { new PlayerAnswer("Firm5", new List<Metric>()) }).ToList());
+			Assert.Null(round["Firm5"].PlayerTechnology);
+			Assert.Equal("TechA", round["Firm3"].PlayerTechnology.Name);
+
+			data[0].PlayerAnswers.Add(Answer("TechA", "Technology", "RDCost", "RDCost_v1", 1000, "RDCost_v2", 2000));
+			Assert.Equal(1000.0, GameModel.GetCurrentRDCost(2, "Firm1", data));
+			Assert.Equal(2000.0, GameModel.GetCurrentRDCost(2, "Firm3", data));
 		}
 	}
 }

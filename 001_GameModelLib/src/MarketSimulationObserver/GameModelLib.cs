@@ -282,7 +282,7 @@ namespace GameModelLib
                     }
                 }
             }
-            creditEndRound = years.Max();
+            creditEndRound = years.DefaultIfEmpty(0).Max();
             return creditEndRound;
         }
 
@@ -550,7 +550,7 @@ namespace GameModelLib
                             {
                                 if (lstGameData[i].PlayerAnswers[j].Metrics[k].MetricName == metricName)
                                 {
-                                    lstGameData[i].PlayerAnswers[j].Metrics.RemoveAt(k);
+                                    lstGameData[i].PlayerAnswers[j].Metrics.RemoveAt(k--);
                                 }
                             }
                         }
@@ -1116,7 +1116,7 @@ namespace GameModelLib
                     for (int i = 0; i < lstGameData[k].PlayerAnswers.Count; i++)
                     {
                         var lstPlayerAnswers = lstGameData[k].PlayerAnswers[i];
-                        if (lstPlayerAnswers.Type == "Player")
+                        if (lstPlayerAnswers.Type == "Player" && lstPlayerAnswers.PlayerName == playerName)
                         {
                             for (int t = 0; t < lstPlayerAnswers.Metrics.Count; t++)
                             {
@@ -1124,7 +1124,7 @@ namespace GameModelLib
                                 {
                                     for (int f = 0; f <= k; f++)
                                     {
-                                        cumulativeSumValue = cumulativeSumValue + lstGameData[f].PlayerAnswers[i].Metrics[t].MetricValue;
+                                        cumulativeSumValue = cumulativeSumValue + lstGameData[f][playerName][metricName].MetricValue;
                                     }
                                 }
                             }
@@ -2106,7 +2106,7 @@ namespace GameModelLib
                 {
                     for (int j = 0; j < lstGameData[i].PlayerAnswers.Count; j++)
                     {
-                        if (lstGameData[i].PlayerAnswers[j].Type == "Player")
+                        if (lstGameData[i].PlayerAnswers[j].Type == "Player" && lstGameData[i].PlayerAnswers[j].PlayerName == playerName)
                         {
                             curPredicateName = lstGameData[i].PlayerAnswers[j].Predicate;
                             break;
@@ -2121,7 +2121,7 @@ namespace GameModelLib
                 {
                     for (int j = 0; j < lstGameData[i].PlayerAnswers.Count; j++)
                     {
-                        if (lstGameData[i].PlayerAnswers[j].Type == "Player")
+                        if (lstGameData[i].PlayerAnswers[j].Type == "Player" && lstGameData[i].PlayerAnswers[j].PlayerName == playerName)
                         {
                             prevPredicateName = lstGameData[i].PlayerAnswers[j].Predicate;
                             break;
@@ -2879,9 +2879,9 @@ namespace GameModelLib
 
                             var curTotalTechnologyDebt = GetMetricAtRound("TotalTechnologyDebt", prevRoundNumber,
                                                                  currPlName, lstGameData);
-                            var newTotalTechnologyDebt = curTotalTechnologyDebt + technologyCost - (curTotalTechnologyDebt + technologyCost)/(20 - roundNumber - 1);
+                            var newTotalTechnologyDebt = curTotalTechnologyDebt + technologyCost - (curTotalTechnologyDebt + technologyCost)/Math.Max(20 - roundNumber - 1, 1);
                             
-                            var rdPaymentItem = (curTotalTechnologyDebt + technologyCost) / (20 - roundNumber - 1);
+                            var rdPaymentItem = (curTotalTechnologyDebt + technologyCost) / Math.Max(20 - roundNumber - 1, 1);
                             
                             if (double.IsNaN(rdPaymentItem))
                             {
@@ -2903,8 +2903,8 @@ namespace GameModelLib
 
                             var curTotalPercentDebt = GetMetricAtRound("TotalPercentDebt", prevRoundNumber, currPlName, lstGameData);
                             var newTotalPercentDebt = (curTotalTechnologyDebt + technologyCost) * percentCoefficent -
-                                                      (curTotalTechnologyDebt + technologyCost) * percentCoefficent / (20 - roundNumber - 1);
-                            var percentPaymentItem = (curTotalTechnologyDebt + technologyCost) * percentCoefficent / (20 - roundNumber - 1);
+                                                      (curTotalTechnologyDebt + technologyCost) * percentCoefficent / Math.Max(20 - roundNumber - 1, 1);
+                            var percentPaymentItem = (curTotalTechnologyDebt + technologyCost) * percentCoefficent / Math.Max(20 - roundNumber - 1, 1);
                             if (double.IsNaN(percentPaymentItem))
                             {
                                 percentPaymentItem = 0;
@@ -2936,7 +2936,7 @@ namespace GameModelLib
                                                          currPlName, lstGameData);
                             double curInventoryQuantity = prevRoundInventoryQuantity + currOrder;
                             double curInventoryCost = prevRoundInventoryCost + currProdCost;
-                            double curUnitInventoryCost = curInventoryCost/curInventoryQuantity;
+                            double curUnitInventoryCost = (curInventoryQuantity != 0) ? curInventoryCost/curInventoryQuantity : 0;
                             var prevRoundTotalCost = GetMetricAtRound("TotalCost", prevRoundNumber,
                                                          currPlName, lstGameData);
                             var prevRoundTotalProfit = GetMetricAtRound("TotalProfit", prevRoundNumber,
@@ -2984,8 +2984,8 @@ namespace GameModelLib
                             AddMetricAtRound("TotalSales", newSum,
                                     roundNumber, currPlName, lstGameData);
 
-                            var currUnitRDCost = rdPaymentItem/currSales;
-                            var currUnitPercentCost = percentPaymentItem/currSales;
+                            var currUnitRDCost = (currSales != 0) ? rdPaymentItem/currSales : 0;
+                            var currUnitPercentCost = (currSales != 0) ? percentPaymentItem/currSales : 0;
                             AddMetricAtRound("UnitRDCost", currUnitRDCost,
                                     roundNumber, currPlName, lstGameData);
                             AddMetricAtRound("UnitPercentDebt", currUnitPercentCost,

@@ -39,8 +39,8 @@ namespace InnovativeTechnologies
 
             double maxPrimaryYScale = Math.Round(GameModel.GetMaxCompanyMetricSum(chartSettings.MetricName, _lstGameData)
                 * (1d + maxPrimaryYScalePercent), 2);
-            double minPrimaryYScale = Math.Round(GameModel.GetMinCompanyMetricSum_NoStartRound(chartSettings.MetricName, _lstGameData)
-                * (1d - maxPrimaryYScalePercent), 2);
+            double minPrimaryYScale = GameModel.GetMinCompanyMetricSum_NoStartRound(chartSettings.MetricName, _lstGameData);
+            minPrimaryYScale = Math.Round(minPrimaryYScale - Math.Abs(minPrimaryYScale) * maxPrimaryYScalePercent, 2);
             double primaryYScaleDiff = maxPrimaryYScale - minPrimaryYScale;
 
             // Ось X
@@ -283,7 +283,7 @@ namespace InnovativeTechnologies
                 TechnologyStartUseMoment = 3,
                 TechnologyEndUseMoment = 5,
                 TechnologyEndCreditMoment = 8,
-                CreditValue = _allTechnologies[0].RDCost
+                CreditValue = _allTechnologies[1].RDCost
             },
             new TechnologyCreditHistoryItem()
             {
@@ -292,7 +292,7 @@ namespace InnovativeTechnologies
                 TechnologyStartUseMoment = 5,
                 TechnologyEndUseMoment = 6,
                 TechnologyEndCreditMoment = 12,
-                CreditValue = _allTechnologies[1].RDCost
+                CreditValue = _allTechnologies[2].RDCost
             },
             new TechnologyCreditHistoryItem()
             {
@@ -301,7 +301,7 @@ namespace InnovativeTechnologies
                 TechnologyStartUseMoment = 0,
                 TechnologyEndUseMoment = numOfRounds,
                 TechnologyEndCreditMoment = 15,
-                CreditValue = _allTechnologies[2].RDCost
+                CreditValue = _allTechnologies[3].RDCost
             },
             new TechnologyCreditHistoryItem()
             {
@@ -310,7 +310,7 @@ namespace InnovativeTechnologies
                 TechnologyStartUseMoment = 6,
                 TechnologyEndUseMoment = 8,
                 TechnologyEndCreditMoment = 9,
-                CreditValue = _allTechnologies[3].RDCost
+                CreditValue = _allTechnologies[4].RDCost
             },
             new TechnologyCreditHistoryItem()
             {
@@ -319,7 +319,7 @@ namespace InnovativeTechnologies
                 TechnologyStartUseMoment = 8,
                 TechnologyEndUseMoment = 11,
                 TechnologyEndCreditMoment = 14,
-                CreditValue = _allTechnologies[4].RDCost
+                CreditValue = _allTechnologies[5].RDCost
             },
             new TechnologyCreditHistoryItem()
             {

@@ -486,8 +486,8 @@ namespace InnovativeTechnologies
             
             var minRDCost = _allTechnologies.Where(tech=>tech.Name!=GameSettings.BaseTechnologyName).Min(tech => tech.RDCost);
             var maxRDCost = _allTechnologies.Where(tech => tech.Name!=GameSettings.BaseTechnologyName).Max(tech => tech.RDCost);
-            var maxResultativity = 1-_allTechnologies.Where(tech => tech.Name!=GameSettings.BaseTechnologyName).Max(tech => tech.DecreaseCoefficient);
-            var minResultativity = 1-_allTechnologies.Where(tech => tech.Name!=GameSettings.BaseTechnologyName).Min(tech => tech.DecreaseCoefficient);
+            var maxResultativity = 1-_allTechnologies.Where(tech => tech.Name!=GameSettings.BaseTechnologyName).Min(tech => tech.DecreaseCoefficient);
+            var minResultativity = 1-_allTechnologies.Where(tech => tech.Name!=GameSettings.BaseTechnologyName).Max(tech => tech.DecreaseCoefficient);
             var disruptionThreshold = chartSettings.DisruptionThreshold;
 
             var yMinTable2 = minRDCost - 0.35*minRDCost;
@@ -631,8 +631,8 @@ namespace InnovativeTechnologies
             ann_textDisruptiveTechnologies2.Text = AppCtrl.ResString("annTextDisruptiveTechnologies");
             ann_textDisruptiveTechnologies2.Font = new Font("Trebuchet MS", 10F, FontStyle.Bold);
             ann_textDisruptiveTechnologies2.ForeColor = Color.FromArgb(0, 90, 130);
-            ann_textDisruptiveTechnologies2.X = xMaxTable2 - 0.35 * xMaxTable2;
-            ann_textDisruptiveTechnologies2.Y = yMaxTable2 - 0.01 * yMaxTable2;
+            ann_textDisruptiveTechnologies2.X = yMaxTable2 - 0.35 * yMaxTable2;
+            ann_textDisruptiveTechnologies2.Y = xMaxTable2 - 0.01 * xMaxTable2;
             ann_textDisruptiveTechnologies2.ClipToChartArea = chartAreaTechnologiesMarketName;
             chart1.Annotations.Add(ann_textDisruptiveTechnologies2);
 
@@ -642,7 +642,7 @@ namespace InnovativeTechnologies
             ann_textImprovingTechnologies2.Text = AppCtrl.ResString("annTextImprovingTechnologies");
             ann_textImprovingTechnologies2.Font = new Font("Trebuchet MS", 10F, FontStyle.Bold);
             ann_textImprovingTechnologies2.ForeColor = Color.FromArgb(0, 90, 130);
-            ann_textImprovingTechnologies2.X = xMaxTable2 - 0.35 * xMaxTable2;
+            ann_textImprovingTechnologies2.X = yMaxTable2 - 0.35 * yMaxTable2;
             ann_textImprovingTechnologies2.Y = xMinTable2 + 3 * xMinTable2;
             ann_textImprovingTechnologies2.ClipToChartArea = chartAreaTechnologiesMarketName;
             chart1.Annotations.Add(ann_textImprovingTechnologies2);
@@ -654,7 +654,7 @@ namespace InnovativeTechnologies
 
             if (technologiesCreditUnused.Length == 0 || technologiesCreditUsingBefore.Length == 0)
             {
-                xMax = 6;
+                xMax = Math.Max(6, technologiesCreditUnused.Concat(technologiesCreditUsingBefore).Select(item => item.CreditDuration + 1).DefaultIfEmpty(0).Max());
             }
             else
             {
@@ -699,7 +699,7 @@ namespace InnovativeTechnologies
                 chart1.Series[seriesNameUnusedTechnologiesEconomy].Points.Last().IsEmpty = true;
             }
 
-            int techUnusedCntr = -1;
+            int techUnusedCntr = chart1.Series[seriesNameUnusedTechnologiesEconomy].Points.Count - 1;
             for (int tech = 0; tech < unusedCount; tech++)
             {
                 var techNo = Array.IndexOf(allTech, technologiesCreditUnused[tech].TechnologyName);

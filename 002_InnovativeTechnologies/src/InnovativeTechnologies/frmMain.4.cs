@@ -227,7 +227,8 @@ namespace InnovativeTechnologies
             dMinOffsetPercent = 0.1;
             dMaxOffsetPercent = 0.1;
 
-            double dMinRevYValue = Math.Round(GameModel.GetMetricAbsoluteMinimum("Profit", _lstGameData), 2) * (1.0 - 1.0 * dMinOffsetPercent);
+            double dMinRevYValue = Math.Round(GameModel.GetMetricAbsoluteMinimum("Profit", _lstGameData), 2);
+            dMinRevYValue -= Math.Abs(dMinRevYValue) * dMinOffsetPercent;
             double dMaxRevYValue = Math.Round(GameModel.GetMetricAbsoluteMaximum("Profit", _lstGameData), 2) * (1.0 + dMaxOffsetPercent);
             chart1.ChartAreas[areaName_Profit].AxisY.Minimum = dMinRevYValue;
             chart1.ChartAreas[areaName_Profit].AxisY.Maximum = dMaxRevYValue;
@@ -386,7 +387,8 @@ namespace InnovativeTechnologies
             dMinOffsetPercent = 0.1;
             dMaxOffsetPercent = 0.1;
 
-            double dMinROIYValue = Math.Round(GameModel.GetMetricAbsoluteMinimum("ROI", _lstGameData), 2) * (1.0 - 1.0 * dMinOffsetPercent);
+            double dMinROIYValue = Math.Round(GameModel.GetMetricAbsoluteMinimum("ROI", _lstGameData), 2);
+            dMinROIYValue -= Math.Abs(dMinROIYValue) * dMinOffsetPercent;
             double dMaxROIYValue = Math.Round(GameModel.GetMetricAbsoluteMaximum("ROI", _lstGameData), 2) * (1.0 + dMaxOffsetPercent);
             chart1.ChartAreas[areaName_ROI].AxisY.Minimum = dMinROIYValue;
             chart1.ChartAreas[areaName_ROI].AxisY.Maximum = dMaxROIYValue;

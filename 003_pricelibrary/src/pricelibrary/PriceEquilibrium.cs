@@ -326,7 +326,7 @@ namespace PriceEquilibriumLib
 			((NashEquilibriumSearchSettings)clone).ForecastMarketVolume = _forecastMarketVolume;
 
 			int n1 = _utilityFunctionCoefficients.Length;
-			int n2 = _utilityFunctionCoefficients[0].Length;
+			int n2 = (n1 > 0) ? _utilityFunctionCoefficients[0].Length : 0;
 			((NashEquilibriumSearchSettings)clone).UtilityFunctionCoefficients = new double[n1][];
 
 			for (int i = 0; i < n1; i++)
@@ -550,7 +550,7 @@ namespace PriceEquilibriumLib
 
 			for (int i = 0; i < n; i++)
 			{
-				_result[i] = initialPrices[i] / cnt;
+				_result[i] = (cnt > 0) ? initialPrices[i] / cnt : srcPricesMean[i];
 			}
 		}
 	}

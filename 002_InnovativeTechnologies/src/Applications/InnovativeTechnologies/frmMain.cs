@@ -64,7 +64,8 @@ namespace InnovativeTechnologies
 			}
 			chart1.ChartAreas[chartAreaNameDynamics].AxisX.Minimum = 1.0;
 			chart1.ChartAreas[chartAreaNameDynamics].AxisX.Maximum = (double)GameSettings.MaxQRounds;
-			double dynamicsAxisMinimum = Math.Round(GameModel.GetMetricAbsoluteMinimum(chartSettings.MetricName, _lstGameData), 2) * (1.0 - 1.0 * (double)chartSettings.MinDynamicsScalePercent);
+			double dynamicsAxisMinimum = Math.Round(GameModel.GetMetricAbsoluteMinimum(chartSettings.MetricName, _lstGameData), 2);
+			dynamicsAxisMinimum -= Math.Abs(dynamicsAxisMinimum) * (double)chartSettings.MinDynamicsScalePercent;
 			double dynamicsAxisMaximum = Math.Round(GameModel.GetMetricAbsoluteMaximum(chartSettings.MetricName, _lstGameData), 2) * (1.0 + (double)chartSettings.MaxDynamicsScalePercent);
 			chart1.ChartAreas[chartAreaNameDynamics].AxisY.Minimum = dynamicsAxisMinimum;
 			chart1.ChartAreas[chartAreaNameDynamics].AxisY.Maximum = dynamicsAxisMaximum;
@@ -306,14 +307,14 @@ namespace InnovativeTechnologies
 						double minDeviation = deviationsFromMean.Min();
 						double absMinDeviation = Math.Abs(minDeviation);
 						chart1.ChartAreas[chartSettings.ChartAreaNameLastRound].AxisY.Minimum = minDeviation * 1.25;
-						chart1.ChartAreas[chartSettings.ChartAreaNameLastRound].AxisY.Maximum = absMinDeviation * 1.25;
+						chart1.ChartAreas[chartSettings.ChartAreaNameLastRound].AxisY.Maximum = Math.Max(absMinDeviation, deviationsFromMean.Max()) * 1.25;
 					}
 					else
 					{
 						double minValue = lastRoundValues.Min();
 						double absMinValue = Math.Abs(minValue);
 						chart1.ChartAreas[chartSettings.ChartAreaNameLastRound].AxisY.Minimum = minValue * 1.25;
-						chart1.ChartAreas[chartSettings.ChartAreaNameLastRound].AxisY.Maximum = absMinValue * 1.25;
+						chart1.ChartAreas[chartSettings.ChartAreaNameLastRound].AxisY.Maximum = Math.Max(absMinValue, lastRoundValues.Max()) * 1.25;
 					}
 				}
 				else
@@ -468,7 +469,7 @@ namespace InnovativeTechnologies
 					chart1.Series[totalSeriesName].Points.Last<DataPoint>().LabelFormat = chartSettings.NumberFormat;
 					chart1.DataManipulator.Sort(PointSortOrder.Ascending, totalSeriesName);
 				}
-				if (chartSettings.LastRoundChartType == SeriesChartType.Bar)
+				if (chartSettings.LastRoundTotalChartType == SeriesChartType.Bar)
 				{
 					if (ChartAreaContainsNegativeValues(chart1, chart1.ChartAreas[chartSettings.ChartAreaNameLastRoundTotal]))
 					{
@@ -477,14 +478,14 @@ namespace InnovativeTechnologies
 							double minTotalDeviation = totalDeviationsFromMean.Min();
 							double absMinTotalDeviation = Math.Abs(minTotalDeviation);
 							chart1.ChartAreas[chartSettings.ChartAreaNameLastRoundTotal].AxisY.Minimum = minTotalDeviation * 1.25;
-							chart1.ChartAreas[chartSettings.ChartAreaNameLastRoundTotal].AxisY.Maximum = absMinTotalDeviation * 1.25;
+							chart1.ChartAreas[chartSettings.ChartAreaNameLastRoundTotal].AxisY.Maximum = Math.Max(absMinTotalDeviation, totalDeviationsFromMean.Max()) * 1.25;
 						}
 						else
 						{
 							double minTotal = lastRoundTotals.Min();
 							double absMinTotal = Math.Abs(minTotal);
 							chart1.ChartAreas[chartSettings.ChartAreaNameLastRoundTotal].AxisY.Minimum = minTotal * 1.25;
-							chart1.ChartAreas[chartSettings.ChartAreaNameLastRoundTotal].AxisY.Maximum = absMinTotal * 1.25;
+							chart1.ChartAreas[chartSettings.ChartAreaNameLastRoundTotal].AxisY.Maximum = Math.Max(absMinTotal, lastRoundTotals.Max()) * 1.25;
 						}
 					}
 					else

@@ -62,6 +62,7 @@ namespace InnovativeTechnologies
 
                 double sales = GameModel.GetCompanyMetricSumInAllRegionsAtRound(localCmpName, "Sales", roundNbr, _lstGameData);
                 double salesShare = sales / allSales;
+                if (Double.IsNaN(salesShare)) { salesShare = 0; }
 
                 chart1.Series["All Sales"].Points.AddXY(localCmpName + " " + salesShare.ToString("0.00%") + "\n" + sales.ToString("0"), sales);
                 pointIndex++;
@@ -102,6 +103,7 @@ namespace InnovativeTechnologies
                 string localCmpName = listOfCompanies[cmpNum];
                 double rev = GameModel.GetCompanyMetricSumInAllRegionsAtRound(localCmpName, "Revenue", roundNbr, _lstGameData);
                 double revShare = rev / allRevenues;
+                if (Double.IsNaN(revShare)) { revShare = 0; }
 
                 chart1.Series["All Revenues"].Points.AddXY(localCmpName + " " + revShare.ToString("0.00%") + "\n" + rev.ToString("0"), rev);
                 pointIndex++;
@@ -160,7 +162,7 @@ namespace InnovativeTechnologies
             if (ChartContainsNegativeValues(chart1))
             {
                 double min = Math.Round(GameModel.GetMinCompanyMetricAtRound("Profit", roundNbr, _lstGameData) * (1.0 + space), 0);
-                double max = Math.Abs(min);
+                double max = Math.Max(Math.Abs(min), Math.Round(GameModel.GetMaxCompanyMetricAtRound("Profit", roundNbr, _lstGameData) * (1.0 + space), 0));
                 chart1.ChartAreas[lblAreaProfits].AxisY.Minimum = min;
                 chart1.ChartAreas[lblAreaProfits].AxisY.Maximum = max;
             }
@@ -199,6 +201,7 @@ namespace InnovativeTechnologies
                 string localCmpName = listOfCompanies[cmpNum];
                 double costs = GameModel.GetCompanyMetricSumInAllRegionsAtRound(localCmpName, "Cost", roundNbr, _lstGameData);
                 double costShare = costs / allCosts;
+                if (Double.IsNaN(costShare)) { costShare = 0; }
 
                 chart1.Series["All Costs"].Points.AddXY(localCmpName + " " + costShare.ToString("0.00%") + "\n" + costs.ToString("0"), costs);
                 pointIndex++;

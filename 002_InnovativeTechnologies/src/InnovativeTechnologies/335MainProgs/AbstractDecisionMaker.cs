@@ -70,7 +70,7 @@ namespace InnovativeTechnologies
                 newTechCosts[0] = unitCost * techMonthlyCoeff;
                 for (int i = 1; i < approxStrategyMonths; i++)
                 {
-                    newTechCosts[i] = newTechCosts[i - 1] * baseTechMonthlyCoeff;
+                    newTechCosts[i] = newTechCosts[i - 1] * techMonthlyCoeff;
                 }
 
                 double[] economyForecast = new double[approxStrategyMonths];

@@ -411,7 +411,8 @@ chart1.Series["MarketSharesNextRound"].IsVisibleInLegend = false;
             double plotAxisXMinimum = 1.0;
             chart1.ChartAreas[0].AxisX.Minimum = plotAxisXMinimum;
             chart1.ChartAreas[0].AxisX.Maximum = GameSettings.MaxQRounds;
-            double plotAxisYMinimum = Math.Round(GameModel.GetMetricAbsoluteMinimumForRegion(userRegion, "Profit", _lstGameData), 0) * (1 - plotAxisYLowerLdInPercent);
+            double plotAxisYMinimum = Math.Round(GameModel.GetMetricAbsoluteMinimumForRegion(userRegion, "Profit", _lstGameData), 0);
+            plotAxisYMinimum -= Math.Abs(plotAxisYMinimum) * plotAxisYLowerLdInPercent;
 double plotAxisYMaximum = Math.Round(GameModel.GetMetricAbsoluteMaximumForRegion(userRegion, "Revenue", _lstGameData), 0) * (1 + plotAxisYUpperLdInPercent);
 chart1.ChartAreas[0].AxisY.Maximum = plotAxisYMaximum;
 if (roundCountGoneBy > 1 )

@@ -419,7 +419,8 @@ namespace InnovativeTechnologies
 
 			// charts params
 			double chrtAxisYMax = (Math.Round(GameModelLib.GameModel.GetMaxCompanyMetricSum("Profit", _lstGameData) * (1 + chrtAxisYWidthBotPadding), 2));
-			double chrtAxisYMin = (Math.Round(GameModelLib.GameModel.GetMinCompanyMetricSum_NoStartRound("Profit", _lstGameData) * (1 - chrtAxisYWidthBotPadding), 2));
+			double chrtAxisYMin = GameModelLib.GameModel.GetMinCompanyMetricSum_NoStartRound("Profit", _lstGameData);
+			chrtAxisYMin = Math.Round(chrtAxisYMin - Math.Abs(chrtAxisYMin) * chrtAxisYWidthBotPadding, 2);
 
 			chart1.ChartAreas[0].AxisX.Minimum = 1;
 			chart1.ChartAreas[0].AxisX.Maximum = Settings.GameSettings.MaxQRounds;
@@ -588,6 +589,7 @@ namespace InnovativeTechnologies
 				double metricValue = GameModelLib.GameModel.GetCompanyMetricSumInAllRegionsAtRound(compName, "Sales", currRnd, _lstGameData);
 				
 				double metricValuesAvait = metricValue / metricValuesSum;
+				if (Double.IsNaN(metricValuesAvait)) { metricValuesAvait = 0; }
 
 				var pointsCollection = chart1.Series["All Sales"].Points;
 				string pointLabelTtle = compName + " " + metricValuesAvait.ToString("0.00%") + "\n" + metricValue.ToString("0");

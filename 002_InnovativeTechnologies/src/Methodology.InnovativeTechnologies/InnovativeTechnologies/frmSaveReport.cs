@@ -61,7 +61,7 @@ namespace InnovativeTechnologies
                 }
 
 
-                if (_isGenerateTotalRptSingleRound)
+                if (_isGenerateTotalRptSingleRound && cmbxRounds.SelectedItem != null)
                 {
                     //Генерировать отчет за конкретный из раундов
                     int roundNumber;

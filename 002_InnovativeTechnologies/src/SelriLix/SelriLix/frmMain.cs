@@ -93,7 +93,7 @@ namespace InnovativeTechnologies
             {
                 if (!CheckMissingUserInput())
                 {
-                    Random rndRobotOrder = new Random(Settings.GameSettings.RandomSequenceSeed);
+                    Random rndRobotOrder = new Random(Settings.GameSettings.RandomSequenceSeed + AppCtrl.CurrentRoundNumber);
 
                     ((ManualDecisionMaker)_appCtrl.DecisionMaker).CurrUserDecision.DecisionMakingUserName = AppCtrl.CurrentLoggedInUserName;
                     ((ManualDecisionMaker)_appCtrl.DecisionMaker).CurrUserDecision.Price = Convert.ToDouble(this.toolStrip1.Items["txtPrice"].Text);
@@ -350,6 +350,7 @@ namespace InnovativeTechnologies
         {
             frmPreviousRoundStats frmPrevRoundStats = new frmPreviousRoundStats();
             frmPrevRoundStats.ShowDialog();
+            frmPrevRoundStats.Dispose();
         }
 
         private void mnuExit_Click(object sender, EventArgs e)

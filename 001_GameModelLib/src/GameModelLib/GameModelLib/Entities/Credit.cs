@@ -68,7 +68,7 @@ namespace GameModelLib
             // кредитный множитель
             double Multiplier = 0;
             double d = (_annualPercent / 12);
-            Multiplier = d + d / (Math.Pow(1 + d, _duration) - 1);
+            Multiplier = (d == 0) ? 1.0 / _duration : d + d / (Math.Pow(1 + d, _duration) - 1);
             return Multiplier;
         }
 

@@ -38,6 +38,7 @@ namespace GameModelLib
                             _lstPlayerAnswers[i].Metrics, // метрики - базовые параметры введенные игроком
                             _lstPlayerAnswers[i].Type, // категория выбранного вопроса
                             _lstPlayerAnswers[i].Predicate); // выбранный ответ 
+                        _retrievePlayerAnswer.PlayerTechnology = (_lstPlayerAnswers[i].PlayerTechnology != null) ? _lstPlayerAnswers[i].PlayerTechnology.Clone() : null;
                         break;
                     }
                 }
@@ -63,7 +64,7 @@ namespace GameModelLib
                     lstPlayerAnswers[i].Metrics,
                     lstPlayerAnswers[i].Type,
                     lstPlayerAnswers[i].Predicate));
-                _lstPlayerAnswers[_lstPlayerAnswers.Count - 1].PlayerTechnology = lstPlayerAnswers[i].PlayerTechnology.Clone();
+                _lstPlayerAnswers[_lstPlayerAnswers.Count - 1].PlayerTechnology = (lstPlayerAnswers[i].PlayerTechnology != null) ? lstPlayerAnswers[i].PlayerTechnology.Clone() : null;
             }
         }
     }

@@ -230,7 +230,7 @@ namespace InnovativeTechnologies
 			if (ChartContainsNegativeValues(chart1))
 			{
 				double min = Math.Round(GameModelLib.GameModel.GetMinCompanyMetricAtRound("Profit", round, this._lstGameData) * (1 + deltaYAxisProfits), 0);
-				double max = Math.Abs(min);
+				double max = Math.Max(Math.Abs(min), Math.Round(GameModelLib.GameModel.GetMaxCompanyMetricAtRound("Profit", round, this._lstGameData) * (1 + deltaYAxisProfits), 0));
 				this.chart1.ChartAreas[0].AxisY.Minimum = min;
 				this.chart1.ChartAreas[0].AxisY.Maximum = max;
 			}
@@ -298,8 +298,8 @@ namespace InnovativeTechnologies
 
 			if (ChartContainsNegativeValues(chart1))
 			{
-				double min = Math.Round(GameModelLib.GameModel.GetMinCompanyMetricAtRound("Profit", round, this._lstGameData) * (1 + deltaYAxisProfits), 0);
-				double max = Math.Abs(min);
+				double min = Math.Round(GameModelLib.GameModel.GetMinCompanyMetricAtRound("TotalProfit", round, this._lstGameData) * (1 + deltaYAxisProfits), 0);
+				double max = Math.Max(Math.Abs(min), Math.Round(GameModelLib.GameModel.GetMaxCompanyMetricAtRound("TotalProfit", round, this._lstGameData) * (1 + deltaYAxisProfits), 0));
 				this.chart1.ChartAreas[0].AxisY.Minimum = min;
 				this.chart1.ChartAreas[0].AxisY.Maximum = max;
 			}

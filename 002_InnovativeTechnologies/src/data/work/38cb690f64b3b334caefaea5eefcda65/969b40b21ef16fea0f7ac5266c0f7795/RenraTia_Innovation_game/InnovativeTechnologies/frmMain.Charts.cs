@@ -255,7 +255,7 @@ namespace InnovativeTechnologies
                         
                         if (round > roundNumber)
                         {
-                            var value = dMktPlayerMarketingForecast / dAMaxOverPeriodMarket;                            
+                            var value = (dAMaxOverPeriodMarket != 0.0) ? dMktPlayerMarketingForecast / dAMaxOverPeriodMarket : 0.0;                            
                             chart1.Series[strPlayerColumnName].Points.AddXY(round, value);
                         }
                     }
