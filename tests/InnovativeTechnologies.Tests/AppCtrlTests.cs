@@ -156,7 +156,7 @@ namespace InnovativeTechnologies.Tests
 
             Assert.Equal(0, GameModel.GetTechnologyCreditEnd(player, tech, history));
 
-            // the economy of a new technology: the unit cost falls at the base technology's rate, or at the new one's
+            // the economy of a new technology: the base technology's unit cost falls at its rate, the new one's at its own
             double[] economy = appCtrl.DecisionMaker.GetEconomyForecast(player, roundNumber, tech.Name, AppCtrl.GameData);
             double baseCoeff = AppCtrl.GetTechnologyByName(GameSettings.BaseTechnologyName).DecreaseCoefficient;
             double unitCost = GameModel.GetMetricAtRound("UnitCost", roundNumber - 1, player, AppCtrl.GameData);

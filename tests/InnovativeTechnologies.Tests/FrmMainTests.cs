@@ -209,10 +209,10 @@ namespace InnovativeTechnologies.Tests
 
             string[][] charts = { new[] { "mnuLastRoundDecisionCharts", "chrtTitleLastRoundStatistics" },
                 new[] { "mnuLastRoundDecisionCharts", "chrtTitleLastRoundProfit" }, new[] { "mnuInnovationCharts", "chrtTitleProfitDynamics" } };
+            SeriesChartType[] valueTypes = { SeriesChartType.Bar, SeriesChartType.Line, SeriesChartType.Spline };
             foreach (string[] chart in charts)
             {
                 DrawChart(chart[0], chart[1]);
-                SeriesChartType[] valueTypes = { SeriesChartType.Bar, SeriesChartType.Line, SeriesChartType.Spline };
                 foreach (Series series in Chart1.Series.Where(series => valueTypes.Contains(series.ChartType) && series.YAxisType == AxisType.Primary))
                 {
                     Axis axisY = Chart1.ChartAreas[series.ChartArea == "" ? Chart1.ChartAreas[0].Name : series.ChartArea].AxisY;
