@@ -121,8 +121,7 @@ namespace Settings
                     _maxQScenarioRounds = Convert.ToInt32(xel.Element("MaxQScenarioRounds").Value);
                     _startRoundNumber = Convert.ToInt32(xel.Element("StartRoundNumber").Value);
                     _randomSequenceSeed = Convert.ToInt32(xel.Element("RandomSequenceSeed").Value);
-                    string decisionMakingMode = xel.Element("DecisionMakingMode").Value;
-                    _decisionMakingMode = decisionMakingMode;
+                    _decisionMakingMode = xel.Element("DecisionMakingMode").Value;
                     _baseTechnologyCost = Convert.ToDouble(xel.Element("BaseTechnologyCost").Value, CultureInfo.InvariantCulture);
                     _creditAnnualPercent = Convert.ToDouble(xel.Element("CreditAnnualPercent").Value, CultureInfo.InvariantCulture);
                     _disruptionThreshold = Convert.ToDouble(xel.Element("DisruptionThreshold").Value, CultureInfo.InvariantCulture);
@@ -145,8 +144,8 @@ namespace Settings
             }
 
             // Загрузка наименования базовой технологии из файла описания технологий/инноваций
-            XDocument xdoc1 = XDocument.Load(_filenameTechnologies);
-            _baseTechnologyName = xdoc1.Root.Elements().First().Element("Name").Value;            
+            XDocument xdocTechnologies = XDocument.Load(_filenameTechnologies);
+            _baseTechnologyName = xdocTechnologies.Root.Elements().First().Element("Name").Value;            
         }
 
         public static void ChangeRandomSequenceSeed(string filenameGameSettings, int rndSequenceSeed)
@@ -204,13 +203,11 @@ namespace Settings
         public static void ChangeCreditAnnualPercent(string filenameGameSettings, double creditAnnualPercent)
         {
             XDocument xdoc = XDocument.Load(filenameGameSettings);
-            string strTmp;
             foreach (XElement xel in xdoc.Root.Elements())
             {
                 if (xel.Name == "MainGameSettings")
                 {
-                    strTmp = creditAnnualPercent.ToString().Replace(Convert.ToChar(CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator), '.');
-                    xel.Element("CreditAnnualPercent").Value = strTmp;
+                    xel.Element("CreditAnnualPercent").Value = creditAnnualPercent.ToString().Replace(Convert.ToChar(CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator), '.');
                     break;
                 }
             }
