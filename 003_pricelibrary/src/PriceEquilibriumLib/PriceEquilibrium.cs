@@ -751,20 +751,14 @@ namespace PriceEquilibriumLib
 		{
 			// step for calc derivative
 			double stepDelta = 0.01;
-			double prDouble = 0d;
-			int profitMaxInxPlayer = inxPlayer;
 
-			double profDouble = Derivative.GetDerivative(
+			return Derivative.GetDerivative(
 				(prices, coeffs) =>
 				{
 					return
-						GetPlayerIndividualProfit(prices, coeffs, costs, marketVolume, profitMaxInxPlayer);
+						GetPlayerIndividualProfit(prices, coeffs, costs, marketVolume, inxPlayer);
 				},
 				p, inxPlayer, alpha, stepDelta);
-
-			prDouble = profDouble;
-
-			return prDouble;
 		}
 
 		private EquationsSystem CreateForecastEquationsSystem(double[] costs, double marketVolume)
@@ -786,10 +780,10 @@ namespace PriceEquilibriumLib
 			{
 				int i = inxPlayer;
 				eqSystem.EquationFunctions.Add(
-					(p, aplha) =>
+					(p, coeffs) =>
 					{
 						return
-							ForecastOwnProfitMaximizationFunction(p, aplha, costs, marketVolume, i);
+							ForecastOwnProfitMaximizationFunction(p, coeffs, costs, marketVolume, i);
 					}
 					);
 			}
