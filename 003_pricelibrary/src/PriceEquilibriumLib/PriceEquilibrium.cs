@@ -195,7 +195,6 @@ namespace PriceEquilibriumLib
 			// numerator
 			double u = utilities[inxPlayer];
 			// denominator
-			double[] costs = ((NashEquilibriumSearchSettings)_eqSearchSettings).ForecastCosts;
 			double denom = utilities.Sum();
 
 			share = u / denom;
@@ -822,7 +821,7 @@ namespace PriceEquilibriumLib
 				new EquationsSystemSolver()
 				{
 					EqSystem = eqSys.Clone(),
-					Settings = (SolverSettings)solverSettings.Clone(),
+					Settings = solverSettings.Clone(),
 					SolutionMethod = new NewtonRaphsonMethod()
 				};
 
