@@ -70,7 +70,7 @@ namespace InnovativeTechnologies
             set { _decisionMaker = value; }
         }
 
-        // История платежей - рядом с файлом результатов (как в frmMain.button1_Click)
+        // История платежей - рядом с файлом результатов
         public static string PaymentHistoryFilePath
         {
             get { return Path.GetDirectoryName(GameSettings.FilenameUserReports) + Path.DirectorySeparatorChar + PaymentHistoryFilename; }

@@ -68,37 +68,37 @@ namespace InnovativeTechnologies
                                                         selectedTechnologyName);
                     if (currPlan.IsPurchase)
                     {
-                        ((RandomDecisionMaker)_appCtrl.DecisionMaker).CurrUserDecision.TechnologyName = selectedTechnologyName;
+                        _appCtrl.DecisionMaker.CurrUserDecision.TechnologyName = selectedTechnologyName;
                         AppCtrl.UpdateTechnologyPaymentHistory(paymentHistory, currPlan);
                     }
                     else
                     {
-                        ((RandomDecisionMaker)_appCtrl.DecisionMaker).CurrUserDecision.TechnologyName = Settings.GameSettings.BaseTechnologyName;
+                        _appCtrl.DecisionMaker.CurrUserDecision.TechnologyName = Settings.GameSettings.BaseTechnologyName;
                     }
                 }
                 else
                 {
-                    ((RandomDecisionMaker)_appCtrl.DecisionMaker).CurrUserDecision.TechnologyName = Settings.GameSettings.BaseTechnologyName;
+                    _appCtrl.DecisionMaker.CurrUserDecision.TechnologyName = Settings.GameSettings.BaseTechnologyName;
                 }
 
-                technologyPlayer.Add(new PairPlayerTechnology(AppCtrl.CurrentLoggedInUserName, ((RandomDecisionMaker)_appCtrl.DecisionMaker).CurrUserDecision.TechnologyName));
+                technologyPlayer.Add(new PairPlayerTechnology(AppCtrl.CurrentLoggedInUserName, _appCtrl.DecisionMaker.CurrUserDecision.TechnologyName));
 
                 for (int i = 0; i < listRobots.Count; i++)
                 {
-                    Technology robot = _appCtrl.DecisionMaker.GetRobotTechnology(listRobots[i], paymentHistory, _lstGameData);
-                    technologyPlayer.Add(new PairPlayerTechnology(listRobots[i], robot.Name));
+                    Technology robotTechnology = _appCtrl.DecisionMaker.GetRobotTechnology(listRobots[i], paymentHistory, _lstGameData);
+                    technologyPlayer.Add(new PairPlayerTechnology(listRobots[i], robotTechnology.Name));
                 }
             }
             else if (_appCtrl.DecisionMaker is ManualDecisionMaker) //In case of  manual scenario
             {
                 if (!CheckMissingUserInput())
                 {
-                    Random rndRobotOrder = new Random(Settings.GameSettings.RandomSequenceSeed + AppCtrl.CurrentRoundNumber);
+                    Random rndUserOrder = new Random(Settings.GameSettings.RandomSequenceSeed + AppCtrl.CurrentRoundNumber);
 
-                    ((ManualDecisionMaker)_appCtrl.DecisionMaker).CurrUserDecision.DecisionMakingUserName = AppCtrl.CurrentLoggedInUserName;
-                    ((ManualDecisionMaker)_appCtrl.DecisionMaker).CurrUserDecision.Price = Convert.ToDouble(this.toolStrip1.Items["txtPrice"].Text);
-                    ((ManualDecisionMaker)_appCtrl.DecisionMaker).CurrUserDecision.Order = rndRobotOrder.Next(750000, 5000000) / 1000.0;
-                    ((ManualDecisionMaker)_appCtrl.DecisionMaker).CurrUserDecision.MarketingInvestmentPercent = 0.15;
+                    _appCtrl.DecisionMaker.CurrUserDecision.DecisionMakingUserName = AppCtrl.CurrentLoggedInUserName;
+                    _appCtrl.DecisionMaker.CurrUserDecision.Price = Convert.ToDouble(this.toolStrip1.Items["txtPrice"].Text);
+                    _appCtrl.DecisionMaker.CurrUserDecision.Order = rndUserOrder.Next(750000, 5000000) / 1000.0;
+                    _appCtrl.DecisionMaker.CurrUserDecision.MarketingInvestmentPercent = 0.15;
                     selectedTechnologyName = (this.toolStrip1.Items["cmbxTechnology"] as ToolStripComboBox).SelectedItem.ToString();
                     _appCtrl.DecisionMaker.CurrUserDecision.MarketingInvestmentValue = GameModel.GetMarketingInvestment(
                                 _appCtrl.DecisionMaker.CurrUserDecision.Price,
@@ -114,31 +114,30 @@ namespace InnovativeTechnologies
                                                             selectedTechnologyName);
                         if (currPlan.IsPurchase)
                         {
-                            ((ManualDecisionMaker)_appCtrl.DecisionMaker).CurrUserDecision.TechnologyName = selectedTechnologyName;
+                            _appCtrl.DecisionMaker.CurrUserDecision.TechnologyName = selectedTechnologyName;
                             AppCtrl.UpdateTechnologyPaymentHistory(paymentHistory, currPlan);
                         }
                         else
                         {
-                            ((ManualDecisionMaker)_appCtrl.DecisionMaker).CurrUserDecision.TechnologyName = Settings.GameSettings.BaseTechnologyName;
+                            _appCtrl.DecisionMaker.CurrUserDecision.TechnologyName = Settings.GameSettings.BaseTechnologyName;
                         }
                     }
                     else
                     {
-                        ((ManualDecisionMaker)_appCtrl.DecisionMaker).CurrUserDecision.TechnologyName = Settings.GameSettings.BaseTechnologyName;
+                        _appCtrl.DecisionMaker.CurrUserDecision.TechnologyName = Settings.GameSettings.BaseTechnologyName;
                     }
 
-                    technologyPlayer.Add(new PairPlayerTechnology(AppCtrl.CurrentLoggedInUserName, ((ManualDecisionMaker)_appCtrl.DecisionMaker).CurrUserDecision.TechnologyName));
+                    technologyPlayer.Add(new PairPlayerTechnology(AppCtrl.CurrentLoggedInUserName, _appCtrl.DecisionMaker.CurrUserDecision.TechnologyName));
 
                     for (int i = 0; i < listRobots.Count; i++)
                     {
-                        Technology robot = _appCtrl.DecisionMaker.GetRobotTechnology(listRobots[i], paymentHistory, _lstGameData);
-                        technologyPlayer.Add(new PairPlayerTechnology(listRobots[i], robot.Name));
+                        Technology robotTechnology = _appCtrl.DecisionMaker.GetRobotTechnology(listRobots[i], paymentHistory, _lstGameData);
+                        technologyPlayer.Add(new PairPlayerTechnology(listRobots[i], robotTechnology.Name));
                     }
                 }
                 else
                 {
-                    string cfrmMissingValues = AppCtrl.ResString("msgValuesNotEntered");
-                    MessageBox.Show(cfrmMissingValues, AppCtrl.ProgramName, MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                    MessageBox.Show(AppCtrl.ResString("msgValuesNotEntered"), AppCtrl.ProgramName, MessageBoxButtons.OK, MessageBoxIcon.Hand);
                     mnuContinueGame.Enabled = true;
                     this.toolStrip1.Items["btnContinueGame"].Enabled = true;
                     return;
@@ -187,8 +186,7 @@ namespace InnovativeTechnologies
 
             technologyPlayer.Clear();
 
-            string pathFileReports = Path.GetDirectoryName(Settings.GameSettings.FilenameUserReports) + Path.DirectorySeparatorChar + "PaymentHistory.xml";
-            AppCtrl.SavePlayerPaymentHistory(pathFileReports, paymentHistory);
+            AppCtrl.SavePlayerPaymentHistory(AppCtrl.PaymentHistoryFilePath, paymentHistory);
             _paymentHistory = GetPlayerPaymentHistory();
             
             AppCtrl.ProcessDataAtRound();
@@ -381,8 +379,8 @@ namespace InnovativeTechnologies
 
         private void cmdInitialNumber_Click(object sender, EventArgs e)
         {
-            var frmInitialNumberOfRounds = new frmInitNumber();
-            frmInitialNumberOfRounds.ShowDialog();
+            var frmInitialNumber = new frmInitNumber();
+            frmInitialNumber.ShowDialog();
             _appCtrl = new AppCtrl();
         }
 
