@@ -55,11 +55,11 @@ namespace InnovativeTechnologies
 
         private void SetRandomMarketingInvestmentPercent()
         {
-            double minRDInvPercent = _minMarketingInvestmentPercent * 1000;
-            double maxRDInvPercent = _maxMarketingInvestmentPercent * 1000;
-            double rdInvPercent = _rnd.Next((int)minRDInvPercent, (int)maxRDInvPercent) / 1000.0;
-            ChangeRandomSequenceSeed(rdInvPercent);
-            _currUserDecision.MarketingInvestmentPercent = rdInvPercent;
+            double minMarketingInvPercent = _minMarketingInvestmentPercent * 1000;
+            double maxMarketingInvPercent = _maxMarketingInvestmentPercent * 1000;
+            double marketingInvPercent = _rnd.Next((int)minMarketingInvPercent, (int)maxMarketingInvPercent) / 1000.0;
+            ChangeRandomSequenceSeed(marketingInvPercent);
+            _currUserDecision.MarketingInvestmentPercent = marketingInvPercent;
         }
 
         public void SetRandomTechnology()

@@ -12,11 +12,11 @@ namespace InnovativeTechnologies
 
         private void btnOK_Click(object sender, EventArgs e)
         {
-            int _randomSeed = Settings.GameSettings.RandomSequenceSeed;
+            int randomSeed = Settings.GameSettings.RandomSequenceSeed;
 
-            if (txtInitNumber.Text != "" && !int.TryParse(txtInitNumber.Text, out _randomSeed)) return;
+            if (txtInitNumber.Text != "" && !int.TryParse(txtInitNumber.Text, out randomSeed)) return;
 
-            Settings.GameSettings.ChangeRandomSequenceSeed(AppCtrl.SettingsFilePath, _randomSeed);
+            Settings.GameSettings.ChangeRandomSequenceSeed(AppCtrl.SettingsFilePath, randomSeed);
 
             Close();
         }

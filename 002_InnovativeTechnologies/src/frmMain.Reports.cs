@@ -55,7 +55,7 @@ namespace InnovativeTechnologies
                                                   .ToArray();
 
             int intPlayersCount = arrListTypePlayerUsernames.Length;
-            int roundsRemaining = _lstGameData.Count;
+            int roundsCount = _lstGameData.Count;
             string[] arrPlayerMetricNames = _lstGameData[1]
                                             .PlayerAnswers[0].Metrics
                                             .Where(metric => metric.MetricName != "Price" &&
@@ -89,7 +89,7 @@ namespace InnovativeTechnologies
             else
                 sw = new StreamWriter(filenameRptAnalysis, true, System.Text.Encoding.UTF8);
 
-            for (int rnd = 0; rnd < roundsRemaining; rnd++)
+            for (int rnd = 0; rnd < roundsCount; rnd++)
             {
                 sw.Write(dtNow.ToString("dd.MM.yyyy HH:mm:ss", CultureInfo.InvariantCulture));
                 sw.Write(strCSVDelimiter);
