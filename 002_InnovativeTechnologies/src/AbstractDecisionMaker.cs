@@ -92,15 +92,13 @@ namespace InnovativeTechnologies
                 int monthNumber = 0;
                 double currMonthPayment = 0;
                 double currOverallPayment = 0;
-                double monthPercentDecimal = monthPercent;
-                
 
                 for (int i = 0; i < economyForecast.Length; i++)
                 {
                     econSum += economyForecast[i];
 
                     monthNumber++;
-                    currMonthPayment = tech.RDCost * ((monthPercentDecimal) + monthPercentDecimal / (Math.Pow(1 + monthPercentDecimal, monthNumber) - 1));
+                    currMonthPayment = tech.RDCost * ((monthPercent) + monthPercent / (Math.Pow(1 + monthPercent, monthNumber) - 1));
                     currOverallPayment = currMonthPayment * monthNumber;
 
                     if (econSum >= currOverallPayment)
@@ -216,8 +214,7 @@ namespace InnovativeTechnologies
                     sourcePrices[i] = new double[roundsCnt];
                     for (int j = 0; j < roundsCnt; j++)
                     {
-                        double currPrice = GameModel.GetMetricAtRound("Price", lstGameData[j].RoundNumber, playerNamesArray[i], lstGameData);
-                        sourcePrices[i][j] = currPrice;
+                        sourcePrices[i][j] = GameModel.GetMetricAtRound("Price", lstGameData[j].RoundNumber, playerNamesArray[i], lstGameData);
                     }
                 }
 

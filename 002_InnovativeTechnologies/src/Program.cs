@@ -26,8 +26,7 @@ namespace InnovativeTechnologies
 		{
 		    InitializeComponent();
 			
-            string MyResourceName = "innovativetechnologiesgame";
-            System.Drawing.Image img = AppCtrl.ResImg(MyResourceName);
+            System.Drawing.Image img = AppCtrl.ResImg("innovativetechnologiesgame");
            	
             this.MaximumSize = img.Size;
             this.MinimumSize = img.Size;
