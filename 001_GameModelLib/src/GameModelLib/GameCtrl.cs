@@ -16,8 +16,7 @@ namespace GameModelLib
 		 * \param		resId Schlüssel des Textes in den Ressourcen
 		 * \return		Der angeforderte String
 		 */
-		{	string strCurr=_res.GetString(resId);
-			return strCurr;
+		{	return _res.GetString(resId);
 		}
 
 } // Ende von public class GameCtrl

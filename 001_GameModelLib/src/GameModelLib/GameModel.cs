@@ -100,16 +100,14 @@ namespace GameModelLib
                         && lstGameData[0].PlayerAnswers[j].Type == "Technology"
                         && lstGameData[0].PlayerAnswers[j].Predicate == "ReleaseRound")
                     {
-                        int txtRelease = (int)lstGameData[0].PlayerAnswers[j]["ReleaseRound_" + techVer].MetricValue;
-                        lstTechnologies[i].ReleaseDate = txtRelease;
+                        lstTechnologies[i].ReleaseDate = (int)lstGameData[0].PlayerAnswers[j]["ReleaseRound_" + techVer].MetricValue;
                     }
 
                     else if (lstGameData[0].PlayerAnswers[j].PlayerName == techName
                              && lstGameData[0].PlayerAnswers[j].Type == "Technology"
                              && lstGameData[0].PlayerAnswers[j].Predicate == "RDCost")
                     {
-                        Double txtRD = lstGameData[0].PlayerAnswers[j]["RDCost_" + techVer].MetricValue;
-                        lstTechnologies[i].RdCost = txtRD;
+                        lstTechnologies[i].RdCost = lstGameData[0].PlayerAnswers[j]["RDCost_" + techVer].MetricValue;
                     }
                 }
             }
@@ -2362,8 +2360,7 @@ namespace GameModelLib
         public static double GetSalesForecast(string playerName, int roundNumber, double marketShare)
         {
             double regionDifferentialDemand = GetDifferentialDemandInRegion(roundNumber);
-            double playerMarketShare = marketShare;
-            double salesForecast = regionDifferentialDemand*playerMarketShare;
+            double salesForecast = regionDifferentialDemand*marketShare;
             return salesForecast;
         }
 
