@@ -800,15 +800,15 @@ namespace GameModelLib
                                 string curMetricName = lstGameData[i].PlayerAnswers[j].Metrics[k].MetricName;
                                 if (curMetricName == version)
                                 {
-                                    var levelArray = (int)lstGameData[i].PlayerAnswers[j].Metrics[k].MetricValue;
+                                    var level = (int)lstGameData[i].PlayerAnswers[j].Metrics[k].MetricValue;
                                     var levelValue = 0.0;
                                     if (metricName == "AverageProductionCost")
                                     {
-                                        levelValue = lstGameData[i]["CostValue"]["Level" + levelArray].MetricValue;
+                                        levelValue = lstGameData[i]["CostValue"]["Level" + level].MetricValue;
                                     }
                                     else if(metricName == "Quality")
                                     {
-                                        levelValue = lstGameData[i]["QualityValue"]["Level" + levelArray].MetricValue;
+                                        levelValue = lstGameData[i]["QualityValue"]["Level" + level].MetricValue;
                                     }
                                     metricValue = baseTechnologyMetric + baseTechnologyMetric * levelValue;
                                     break;
@@ -963,21 +963,21 @@ namespace GameModelLib
 
                             for (int k = 0; k < lstFutureBudgetSums.Count; k++)
                             {
-                                var previousRound = roundNumber + k;
-                                if (previousRound <= roundsCount)
+                                var budgetRound = roundNumber + k;
+                                if (budgetRound <= roundsCount)
                                 {
                                     var modelPlayer = playerName + "Marketing";
-                                    var prMetricName = "Round" + previousRound;
-                                    var prPredicate = 1;
+                                    var roundMetricName = "Round" + budgetRound;
+                                    var modelRoundNumber = 1;
                                     
-                                    double modelBudget = GetMarketingMetricAtRound(prMetricName, prPredicate,
+                                    double modelBudget = GetMarketingMetricAtRound(roundMetricName, modelRoundNumber,
                                                                 modelPlayer, "Advertising", lstGameData);
-                                    double addBugdet = lstFutureBudgetSums[k];
-                                    double resultBudget = modelBudget + addBugdet;
-                                    SetMarketingMetricAtRound(prMetricName, resultBudget, prPredicate,
+                                    double addBudget = lstFutureBudgetSums[k];
+                                    double resultBudget = modelBudget + addBudget;
+                                    SetMarketingMetricAtRound(roundMetricName, resultBudget, modelRoundNumber,
                                                                 modelPlayer, "Advertising", lstGameData);
 
-                                    if (previousRound == roundNumber)
+                                    if (budgetRound == roundNumber)
                                     {
                                         AddMetricAtRound("MarketingMemory", resultBudget,
                                                     roundNumber, playerName, lstGameData);
@@ -1113,12 +1113,12 @@ namespace GameModelLib
                 {
                     for (int i = 0; i < lstGameData[k].PlayerAnswers.Count; i++)
                     {
-                        var lstPlayerAnswers = lstGameData[k].PlayerAnswers[i];
-                        if (lstPlayerAnswers.Type == "Player" && lstPlayerAnswers.PlayerName == playerName)
+                        var playerAnswer = lstGameData[k].PlayerAnswers[i];
+                        if (playerAnswer.Type == "Player" && playerAnswer.PlayerName == playerName)
                         {
-                            for (int t = 0; t < lstPlayerAnswers.Metrics.Count; t++)
+                            for (int t = 0; t < playerAnswer.Metrics.Count; t++)
                             {
-                                if (lstPlayerAnswers.Metrics[t].MetricName == metricName)
+                                if (playerAnswer.Metrics[t].MetricName == metricName)
                                 {
                                     for (int f = 0; f <= k; f++)
                                     {
@@ -1242,13 +1242,13 @@ namespace GameModelLib
             for (int i = 0; i < lstMarketSharesPrice.Count; i++)
             {
                 var playerName = lstMarketSharesPrice[i].PlayerName;
-                double priceMarketShare = 0;
+                double playerShareSum = 0;
 
                 for (int j = 0; j < lstMarketSharesPrice.Count; j++)
                 {
                     if (lstMarketSharesPrice[j].PlayerName == playerName)
                     {
-                        priceMarketShare = priceMarketShare + lstMarketSharesPrice[j].Metrics[0].MetricValue;
+                        playerShareSum = playerShareSum + lstMarketSharesPrice[j].Metrics[0].MetricValue;
                         break;
                     }
                 }
@@ -1257,7 +1257,7 @@ namespace GameModelLib
                 {
                     if (lstMarketSharesQuality[j].PlayerName == playerName)
                     {
-                        priceMarketShare = priceMarketShare + lstMarketSharesQuality[j].Metrics[0].MetricValue;
+                        playerShareSum = playerShareSum + lstMarketSharesQuality[j].Metrics[0].MetricValue;
                         break;
                     }
                 }
@@ -1266,12 +1266,12 @@ namespace GameModelLib
                 {
                     if (lstMarketSharesMarketing[j].PlayerName == playerName)
                     {
-                        priceMarketShare = priceMarketShare + lstMarketSharesMarketing[j].Metrics[0].MetricValue;
+                        playerShareSum = playerShareSum + lstMarketSharesMarketing[j].Metrics[0].MetricValue;
                         break;
                     }
                 }
 
-                double playerMarketShare = priceMarketShare / marketShareSum;
+                double playerMarketShare = playerShareSum / marketShareSum;
 
                 var playerObj = new PlayerAnswer(playerName, new List<Metric>
                                                                {
@@ -1853,7 +1853,7 @@ namespace GameModelLib
         public static double GetMaxCompanyMetricAtRound(string metricName,
             int roundNumber, List<RoundStats> lstGameData)
         {
-            double metricMin = Double.MinValue;
+            double metricMax = Double.MinValue;
             var companyNames = GetCompanyNamesAtRound(roundNumber, lstGameData);
             for (int j = 0; j < lstGameData.Count; j++)
             {
@@ -1864,15 +1864,15 @@ namespace GameModelLib
                         var companyName = companyNames[i];
                         double metricSumAtRound = GetCompanyMetricSumInAllRegionsAtRound(companyName, metricName,
                                                                                          roundNumber, lstGameData);
-                        if (metricMin < metricSumAtRound)
+                        if (metricMax < metricSumAtRound)
                         {
-                            metricMin = metricSumAtRound;
+                            metricMax = metricSumAtRound;
                         }
                     }
                 }
             }
 
-            return metricMin;
+            return metricMax;
         }
 
         public static double GetMaxMetricInRegionAtRound(int roundNumber,
@@ -2060,7 +2060,7 @@ namespace GameModelLib
         public static double GetAverageMarketingCost(int roundNumber, string playerName, List<RoundStats>lstGameData)
         {
             double averageMarketingCost = 0;
-            double metricValueAdvertisineMemory = 0;
+            double metricValueMarketingMemory = 0;
             for (int i = 0; i < lstGameData.Count; i++)
             {
                 if (lstGameData[i].RoundNumber == roundNumber)
@@ -2074,7 +2074,7 @@ namespace GameModelLib
                             {
                                 if (lstGameData[i].PlayerAnswers[j].Metrics[k].MetricName == "MarketingMemory")
                                 {
-                                    metricValueAdvertisineMemory = lstGameData[i].PlayerAnswers[j].Metrics[k].MetricValue;
+                                    metricValueMarketingMemory = lstGameData[i].PlayerAnswers[j].Metrics[k].MetricValue;
                                     break;
                                 }
                             }
@@ -2085,7 +2085,7 @@ namespace GameModelLib
             double metricValueSales = GetMetricAtRound("Sales", roundNumber, playerName, lstGameData);
             if (metricValueSales != 0)
             {
-                averageMarketingCost = metricValueAdvertisineMemory / metricValueSales;
+                averageMarketingCost = metricValueMarketingMemory / metricValueSales;
             }
             else
             {
@@ -2096,7 +2096,7 @@ namespace GameModelLib
 
         public static double GetCurrentRDCost(int roundNumber, string playerName, List<RoundStats>lstGameData)
         {
-            double currentROICost = 0;
+            double currentRDCost = 0;
             string curPredicateName = "";
             for (int i = 0; i < lstGameData.Count; i++)
             {
@@ -2139,12 +2139,12 @@ namespace GameModelLib
                         lstGameData[0].PlayerAnswers[j].Type == "Technology" &&
                         lstGameData[0].PlayerAnswers[j].Predicate == "RDCost")
                     {
-                        currentROICost = lstGameData[0].PlayerAnswers[j]["RDCost_" + versionName].MetricValue;
+                        currentRDCost = lstGameData[0].PlayerAnswers[j]["RDCost_" + versionName].MetricValue;
                         break;
                     }
                 }
             }
-            return currentROICost;
+            return currentRDCost;
         }
 
         public static double GetSalesMetricSumAtRound(string metricName,
@@ -2672,7 +2672,7 @@ namespace GameModelLib
                         {
                             var currPlName = lstGameData[i].PlayerAnswers[j].PlayerName;
                             var currPlIndex = Array.IndexOf(playerNamesArray, currPlName);
-                            var referencePrice = outputCalculator.Prices[currPlIndex];
+                            var price = outputCalculator.Prices[currPlIndex];
                             var priceRef = outputCalculator.RefPricesCalculator.ReferencePrices[currPlIndex];
                             var marketShare = outputCalculator.MarketShares[currPlIndex];
                             var quantity = outputCalculator.Quantities[currPlIndex];
@@ -2709,7 +2709,7 @@ namespace GameModelLib
                             var curTC = GetMetricAtRound("TotalCost", prevRoundNumber, currPlName, lstGameData);
                             var newTC = curTC + cost;
 
-                            var unitProfit = referencePrice - unitCost;
+                            var unitProfit = price - unitCost;
                             var profit = unitProfit*quantity;
                             var curTP = GetMetricAtRound("TotalProfit", prevRoundNumber, currPlName, lstGameData);
                             var newTP = curTP + profit;
@@ -2795,7 +2795,7 @@ namespace GameModelLib
                             AddMetricAtRound("AverageProfit", averageProfit,
                                     roundNumber, currPlName, lstGameData);
 
-                            totalPrice += referencePrice;
+                            totalPrice += price;
                             totalCost += cost;
                             totalProfit += profit;
                             totalRevenue += revenue;
@@ -3319,7 +3319,7 @@ namespace GameModelLib
 
         public static List<string> GetCompanyNamesAtRound(int roundNumber, List<RoundStats> lstGameData)
         {
-            List<string> companyName = new List<string>();
+            List<string> companyNames = new List<string>();
 
             for (int i = 0; i < lstGameData.Count; i++)
             {
@@ -3331,16 +3331,16 @@ namespace GameModelLib
                         {
                             string playerName = lstGameData[i].PlayerAnswers[j].PlayerName;
                             string curCompanyName = GetCompanyNameByCompoundName(playerName);
-                            if (!companyName.Contains(curCompanyName))
+                            if (!companyNames.Contains(curCompanyName))
                             {
-                                companyName.Add(curCompanyName);
+                                companyNames.Add(curCompanyName);
                             }
                         }
                     }
                     break;
                 }
             }
-            return companyName;
+            return companyNames;
         }
 
         public static List<double[]> GetLaspeyresIndicesAllRounds(List<RoundStats> lstGameData)
