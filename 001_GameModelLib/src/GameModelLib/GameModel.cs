@@ -855,17 +855,17 @@ namespace GameModelLib
                     {
                         var curMetricName = listMetric[j].MetricName;
                         var curMetricValue = listMetric[j].MetricValue;
-                        PlayerAnswer obj = (PlayerAnswer)lstGameData[i][curMetricName];
-                        for (int k = 0; k < obj.Metrics.Count; k++)
+                        PlayerAnswer stepAnswer = lstGameData[i][curMetricName];
+                        for (int k = 0; k < stepAnswer.Metrics.Count; k++)
                         {
-                           var metrName = obj.Metrics[k].MetricName;
+                           var metrName = stepAnswer.Metrics[k].MetricName;
                            var arrayName = metrName.Split('_');
                            var nameFactor = arrayName[0];
                            var step = arrayName[1].Substring("Step".Length);
                            var stepValue = Convert.ToInt32(step);
                            if (nameFactor == metricName && stepValue == roundNumber)
                             {
-                                percentDecreasePerStage += curMetricValue*obj.Metrics[k].MetricValue;
+                                percentDecreasePerStage += curMetricValue*stepAnswer.Metrics[k].MetricValue;
                                 break;
                             }
                         }
@@ -892,12 +892,12 @@ namespace GameModelLib
                             string metricName = "Quality";
                             double qualityValue = GetTechnologyMetric(lstGameData[i].RoundNumber, playerName, metricName,
                                 lstGameData);
-                            string metricName2 = "AverageProductionCost";
-                            double averageProductionCostValue = GetTechnologyMetric(lstGameData[i].RoundNumber, playerName, metricName2,
+                            string costMetricName = "AverageProductionCost";
+                            double averageProductionCostValue = GetTechnologyMetric(lstGameData[i].RoundNumber, playerName, costMetricName,
                                 lstGameData);
 
                             lstGameData[i].PlayerAnswers[j].Metrics.Add(new Metric(metricName, qualityValue));
-                            lstGameData[i].PlayerAnswers[j].Metrics.Add(new Metric(metricName2, averageProductionCostValue));
+                            lstGameData[i].PlayerAnswers[j].Metrics.Add(new Metric(costMetricName, averageProductionCostValue));
                         }
                     }
                 }
@@ -1367,12 +1367,12 @@ namespace GameModelLib
             int stageLaggardsStart = stageLateMajorityEnd;
             int stageLaggardsEnd = qRounds;
 
-            var lctages = new LifecycleStage[] {new LifecycleStage(GameCtrl.ResString("lcStageNameInnovators"), stageInnovatorsStart, stageInnovatorsEnd),
+            var lcStages = new LifecycleStage[] {new LifecycleStage(GameCtrl.ResString("lcStageNameInnovators"), stageInnovatorsStart, stageInnovatorsEnd),
                                                 new LifecycleStage(GameCtrl.ResString("lcStageNameEarlyAdopters"), stageEarlyAdoptersStart, stageEarlyAdoptersEnd),
                                                 new LifecycleStage(GameCtrl.ResString("lcStageNameEarlyMajority"), stageEarlyMajorityStart, stageEarlyMajorityEnd),
                                                 new LifecycleStage(GameCtrl.ResString("lcStageNameLateMajority"), stageLateMajorityStart, stageLateMajorityEnd),
                                                 new LifecycleStage(GameCtrl.ResString("lcStageNameLaggards"), stageLaggardsStart, stageLaggardsEnd)};
-            return lctages;
+            return lcStages;
         }
 
         public static double GetMaximumDifferentialDemand(int qRounds)
@@ -2303,7 +2303,7 @@ namespace GameModelLib
                             for (int k = 0; k < lstGameData[i].PlayerAnswers[j].Metrics.Count; k++)
                             {
                                 string curMetricName = lstGameData[i].PlayerAnswers[j].Metrics[k].MetricName;
-                                double roundNumber = Convert.ToDouble(curMetricName.Substring(("Round" + "").Length));
+                                double roundNumber = Convert.ToDouble(curMetricName.Substring("Round".Length));
                                 double metricValue = lstGameData[i].PlayerAnswers[j].Metrics[k].MetricValue;
                                 double[] arrayAnswer = { roundNumber, metricValue };
                                 lstMarketingResult.Add(arrayAnswer);
@@ -3060,19 +3060,19 @@ namespace GameModelLib
                         }
                     }
 
-                    var meanPrices2 = totalPrices/playersCount;
-                    var meanCosts2 = totalCosts/playersCount;
-                    var meanProfits2 = totalProfits/playersCount;
-                    var meanRevenues2 = totalRevenues/playersCount;
-                    var meanSales2 = totalSales/playersCount;
+                    var meanPrices = totalPrices/playersCount;
+                    var meanCosts = totalCosts/playersCount;
+                    var meanProfits = totalProfits/playersCount;
+                    var meanRevenues = totalRevenues/playersCount;
+                    var meanSales = totalSales/playersCount;
 
                     PlayerAnswer total = new PlayerAnswer("Total", "", new List<Metric>(), "Total", "Total");
                     total.PlayerTechnology = new Technology() { Name = "" };
-                    total.Metrics.Add(new Metric("MeanPrice", meanPrices2));
-                    total.Metrics.Add(new Metric("MeanCost", meanCosts2));
-                    total.Metrics.Add(new Metric("MeanProfit", meanProfits2));
-                    total.Metrics.Add(new Metric("MeanRevenue", meanRevenues2));
-                    total.Metrics.Add(new Metric("MeanSales", meanSales2));
+                    total.Metrics.Add(new Metric("MeanPrice", meanPrices));
+                    total.Metrics.Add(new Metric("MeanCost", meanCosts));
+                    total.Metrics.Add(new Metric("MeanProfit", meanProfits));
+                    total.Metrics.Add(new Metric("MeanRevenue", meanRevenues));
+                    total.Metrics.Add(new Metric("MeanSales", meanSales));
                     lstGameData[i].PlayerAnswers.Add(total);
                 }
             }
