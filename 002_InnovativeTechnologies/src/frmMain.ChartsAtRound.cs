@@ -27,11 +27,11 @@ namespace InnovativeTechnologies
 
 			var chartTitle = _chrtTitleLastRoundTotalSales + " " + round.ToString();
 			SetChartParameters(this.chart1, false, chartTitle, String.Empty, String.Empty, String.Empty);
-			double sumString;
+			double sumForAllCompanies;
 			// Установить Itog
-			sumString = GameModelLib.GameModel.GetMetricValuesSumForAllCompaniesAtRound("TotalSales", round, this._lstGameData);
+			sumForAllCompanies = GameModelLib.GameModel.GetMetricValuesSumForAllCompaniesAtRound("TotalSales", round, this._lstGameData);
 			chart1.Titles.Add("Secondary Title");
-			this.chart1.Titles[this.chart1.Titles.Count - 1].Text = @"Итог: " + sumString.ToString("0");
+			this.chart1.Titles[this.chart1.Titles.Count - 1].Text = @"Итог: " + sumForAllCompanies.ToString("0");
 			this.chart1.Titles[this.chart1.Titles.Count - 1].Font = new System.Drawing.Font("Trebuchet MS", 12F, System.Drawing.FontStyle.Regular);
 			this.chart1.Titles[this.chart1.Titles.Count - 1].ForeColor = System.Drawing.Color.DarkSlateBlue;
 
@@ -50,7 +50,7 @@ namespace InnovativeTechnologies
 				double currentCompanySum =
 				GameModelLib.GameModel.GetCompanyMetricSumInAllRegionsAtRound(
 					currentCompanyName, "TotalSales", round, this._lstGameData);
-				double currentCompanySumPercent = currentCompanySum / sumString;
+				double currentCompanySumPercent = currentCompanySum / sumForAllCompanies;
 				DataPointCollection points = this.chart1.Series["All Total Sales"].Points;
 				string value = currentCompanyName + @" " + currentCompanySumPercent.ToString("0.00%") + "\n" + currentCompanySum.ToString("0");
 				points.AddXY(value, currentCompanySum);
@@ -82,11 +82,11 @@ namespace InnovativeTechnologies
 
 			var chartTitle = _chrtTitleLastRoundRevenue + " " + round.ToString();
 			SetChartParameters(this.chart1, false, chartTitle, String.Empty, String.Empty, String.Empty);
-			double sumString;
+			double sumForAllCompanies;
 			// Установить Itog
-			sumString = GameModelLib.GameModel.GetMetricValuesSumForAllCompaniesAtRound("Revenue", round, this._lstGameData);
+			sumForAllCompanies = GameModelLib.GameModel.GetMetricValuesSumForAllCompaniesAtRound("Revenue", round, this._lstGameData);
 			chart1.Titles.Add("Secondary Title");
-			this.chart1.Titles[this.chart1.Titles.Count - 1].Text = @"Итог: " + sumString.ToString("0");
+			this.chart1.Titles[this.chart1.Titles.Count - 1].Text = @"Итог: " + sumForAllCompanies.ToString("0");
 			this.chart1.Titles[this.chart1.Titles.Count - 1].Font = new System.Drawing.Font("Trebuchet MS", 12F, System.Drawing.FontStyle.Regular);
 			this.chart1.Titles[this.chart1.Titles.Count - 1].ForeColor = System.Drawing.Color.DarkSlateBlue;
 
@@ -105,7 +105,7 @@ namespace InnovativeTechnologies
 				double currentCompanySum =
 				GameModelLib.GameModel.GetCompanyMetricSumInAllRegionsAtRound(
 					currentCompanyName, "Revenue", round, this._lstGameData);
-				double currentCompanySumPercent = currentCompanySum / sumString;
+				double currentCompanySumPercent = currentCompanySum / sumForAllCompanies;
 				DataPointCollection points = this.chart1.Series["All Revenues"].Points;
 				string value = currentCompanyName + @" " + currentCompanySumPercent.ToString("0.00%") + "\n" + currentCompanySum.ToString("0");
 				points.AddXY(value, currentCompanySum);
@@ -137,11 +137,11 @@ namespace InnovativeTechnologies
 
 			var chartTitle = _chrtTitleLastRoundTotalRevenue + " " + round.ToString();
 			SetChartParameters(this.chart1, false, chartTitle, String.Empty, String.Empty, String.Empty);
-			double sumString;
+			double sumForAllCompanies;
 			// Установить Itog
-			sumString = GameModelLib.GameModel.GetMetricValuesSumForAllCompaniesAtRound("TotalRevenue", round, this._lstGameData);
+			sumForAllCompanies = GameModelLib.GameModel.GetMetricValuesSumForAllCompaniesAtRound("TotalRevenue", round, this._lstGameData);
 			chart1.Titles.Add("Secondary Title");
-			this.chart1.Titles[this.chart1.Titles.Count - 1].Text = @"Итог: " + sumString.ToString("0");
+			this.chart1.Titles[this.chart1.Titles.Count - 1].Text = @"Итог: " + sumForAllCompanies.ToString("0");
 			this.chart1.Titles[this.chart1.Titles.Count - 1].Font = new System.Drawing.Font("Trebuchet MS", 12F, System.Drawing.FontStyle.Regular);
 			this.chart1.Titles[this.chart1.Titles.Count - 1].ForeColor = System.Drawing.Color.DarkSlateBlue;
 
@@ -160,7 +160,7 @@ namespace InnovativeTechnologies
 				double currentCompanySum =
 				GameModelLib.GameModel.GetCompanyMetricSumInAllRegionsAtRound(
 					currentCompanyName, "TotalRevenue", round, this._lstGameData);
-				double currentCompanySumPercent = currentCompanySum / sumString;
+				double currentCompanySumPercent = currentCompanySum / sumForAllCompanies;
 				DataPointCollection points = this.chart1.Series["All Total Revenues"].Points;
 				string value = currentCompanyName + @" " + currentCompanySumPercent.ToString("0.00%") + "\n" + currentCompanySum.ToString("0");
 				points.AddXY(value, currentCompanySum);
@@ -189,13 +189,13 @@ namespace InnovativeTechnologies
 			List<string> regionsList = GameModelLib.GameModel.GetRegionsList(this._lstGameData);
 			int colorsCount = regionsList.Count;
 			int gameDataCount = this._lstGameData.Count;
-			double deltaYAxisProfits = 00.17; // Поправка на то, чтоб столбики не доходили до правого края чарта: Текст этих значений тоже должен быть на чарте!!!
+			double deltaYAxisProfits = 0.17; // Поправка на то, чтоб столбики не доходили до правого края чарта: Текст этих значений тоже должен быть на чарте!!!
 
 			var chartTitle = _chrtTitleLastRoundProfit + " " + round.ToString();
 			SetChartParameters(this.chart1, false, chartTitle, String.Empty, String.Empty, String.Empty);
-			double sumString;
+			double sumForAllCompanies;
 			// Установить Itog
-			sumString = GameModelLib.GameModel.GetMetricValuesSumForAllCompaniesAtRound("Profit", round, this._lstGameData);
+			sumForAllCompanies = GameModelLib.GameModel.GetMetricValuesSumForAllCompaniesAtRound("Profit", round, this._lstGameData);
 			this.chart1.ChartAreas[0].AxisX.Crossing = 0;
 			this.chart1.ChartAreas[0].AxisY.Crossing = 0;
 			chart1.Series.Add("Profits in All Regions");
@@ -206,7 +206,7 @@ namespace InnovativeTechnologies
 			chart1.Series["Profits in All Regions"].IsVisibleInLegend = false;
 			this.chart1.ChartAreas[0].AxisY.Enabled = AxisEnabled.False;
 			chart1.Titles.Add("Secondary Title");
-			this.chart1.Titles[this.chart1.Titles.Count - 1].Text = @"Итог: " + sumString.ToString("0");
+			this.chart1.Titles[this.chart1.Titles.Count - 1].Text = @"Итог: " + sumForAllCompanies.ToString("0");
 			this.chart1.Titles[this.chart1.Titles.Count - 1].Font = new System.Drawing.Font("Trebuchet MS", 12F, System.Drawing.FontStyle.Regular);
 			this.chart1.Titles[this.chart1.Titles.Count - 1].ForeColor = System.Drawing.Color.DarkSlateBlue;
 
@@ -218,8 +218,8 @@ namespace InnovativeTechnologies
 				double currentCompanySum =
 				GameModelLib.GameModel.GetCompanyMetricSumInAllRegionsAtRound(
 					currentCompanyName, "Profit", round, this._lstGameData);
-				double currentCompanySumPercent = currentCompanySum / sumString;
-				chart1.Series["Profits in All Regions"].Points.AddXY(currentCompanyName, 1.0 * currentCompanySum);
+				double currentCompanySumPercent = currentCompanySum / sumForAllCompanies;
+				chart1.Series["Profits in All Regions"].Points.AddXY(currentCompanyName, currentCompanySum);
 				colorIndex++;
 				chart1.Series["Profits in All Regions"].Points[colorIndex].Label = currentCompanySum.ToString("0") + " (" + currentCompanySumPercent.ToString("0.00%") + ")";
 				chart1.Series["Profits in All Regions"].Points[colorIndex]["LabelStyle"] = "Right";
@@ -259,13 +259,13 @@ namespace InnovativeTechnologies
 			List<string> regionsList = GameModelLib.GameModel.GetRegionsList(this._lstGameData);
 			int colorsCount = regionsList.Count;
 			int gameDataCount = this._lstGameData.Count;
-			double deltaYAxisProfits = 00.17; // Поправка на то, чтоб столбики не доходили до правого края чарта: Текст этих значений тоже должен быть на чарте!!!
+			double deltaYAxisProfits = 0.17; // Поправка на то, чтоб столбики не доходили до правого края чарта: Текст этих значений тоже должен быть на чарте!!!
 
 			var chartTitle = _chrtTitleLastRoundTotalProfit + " " + round.ToString();
 			SetChartParameters(this.chart1, false, chartTitle, String.Empty, String.Empty, String.Empty);
-			double sumString;
+			double sumForAllCompanies;
 			// Установить Itog
-			sumString = GameModelLib.GameModel.GetMetricValuesSumForAllCompaniesAtRound("TotalProfit", round, this._lstGameData);
+			sumForAllCompanies = GameModelLib.GameModel.GetMetricValuesSumForAllCompaniesAtRound("TotalProfit", round, this._lstGameData);
 			this.chart1.ChartAreas[0].AxisY.Enabled = AxisEnabled.False;
 			this.chart1.ChartAreas[0].AxisX.Crossing = 0;
 			this.chart1.ChartAreas[0].AxisY.Crossing = 0;
@@ -275,7 +275,7 @@ namespace InnovativeTechnologies
 			chart1.Series["All Total Profits"].LabelForeColor = System.Drawing.Color.DarkSlateBlue;
 			chart1.Series["All Total Profits"].IsVisibleInLegend = false;
 			chart1.Titles.Add("Secondary Title");
-			this.chart1.Titles[this.chart1.Titles.Count - 1].Text = @"Итог: " + sumString.ToString("0");
+			this.chart1.Titles[this.chart1.Titles.Count - 1].Text = @"Итог: " + sumForAllCompanies.ToString("0");
 			this.chart1.Titles[this.chart1.Titles.Count - 1].Font = new System.Drawing.Font("Trebuchet MS", 12F, System.Drawing.FontStyle.Regular);
 			this.chart1.Titles[this.chart1.Titles.Count - 1].ForeColor = System.Drawing.Color.DarkSlateBlue;
 
@@ -287,8 +287,8 @@ namespace InnovativeTechnologies
 				double currentCompanySum =
 				GameModelLib.GameModel.GetCompanyMetricSumInAllRegionsAtRound(
 					currentCompanyName, "TotalProfit", round, this._lstGameData);
-				double currentCompanySumPercent = currentCompanySum / sumString;
-				chart1.Series["All Total Profits"].Points.AddXY(currentCompanyName, 1.0 * currentCompanySum);
+				double currentCompanySumPercent = currentCompanySum / sumForAllCompanies;
+				chart1.Series["All Total Profits"].Points.AddXY(currentCompanyName, currentCompanySum);
 				colorIndex++;
 				chart1.Series["All Total Profits"].Points[colorIndex].Label = currentCompanySum.ToString("0") + " (" + currentCompanySumPercent.ToString("0.00%") + ")";
 				chart1.Series["All Total Profits"].Points[colorIndex]["LabelStyle"] = "Right";
@@ -331,14 +331,14 @@ namespace InnovativeTechnologies
 			int gameDataCount = this._lstGameData.Count;
 
 			this.chart1.ChartAreas[0].AxisX.Minimum = 1.0;
-			this.chart1.ChartAreas[0].AxisX.Maximum = 1.0 * Settings.GameSettings.MaxQRounds;
+			this.chart1.ChartAreas[0].AxisX.Maximum = Settings.GameSettings.MaxQRounds;
 			var chartTitle = _chrtTitleLastRoundCost + " " + round.ToString();
 			SetChartParameters(this.chart1, false, chartTitle, String.Empty, String.Empty, String.Empty);
-			double sumString;
+			double sumForAllCompanies;
 			// Установить Itog
-			sumString = GameModelLib.GameModel.GetMetricValuesSumForAllCompaniesAtRound("Cost", round, this._lstGameData);
+			sumForAllCompanies = GameModelLib.GameModel.GetMetricValuesSumForAllCompaniesAtRound("Cost", round, this._lstGameData);
 			chart1.Titles.Add("Secondary Title");
-			this.chart1.Titles[this.chart1.Titles.Count - 1].Text = @"Итог: " + sumString.ToString("0");
+			this.chart1.Titles[this.chart1.Titles.Count - 1].Text = @"Итог: " + sumForAllCompanies.ToString("0");
 			this.chart1.Titles[this.chart1.Titles.Count - 1].Font = new System.Drawing.Font("Trebuchet MS", 12F, System.Drawing.FontStyle.Regular);
 			this.chart1.Titles[this.chart1.Titles.Count - 1].ForeColor = System.Drawing.Color.DarkSlateBlue;
 
@@ -357,7 +357,7 @@ namespace InnovativeTechnologies
 				double currentCompanySum =
 				GameModelLib.GameModel.GetCompanyMetricSumInAllRegionsAtRound(
 					currentCompanyName, "Cost", round, this._lstGameData);
-				double currentCompanySumPercent = currentCompanySum / sumString;
+				double currentCompanySumPercent = currentCompanySum / sumForAllCompanies;
 				DataPointCollection points = this.chart1.Series["All Costs"].Points;
 				string value = currentCompanyName + @" " + currentCompanySumPercent.ToString("0.00%") + "\n" + currentCompanySum.ToString("0");
 				points.AddXY(value, currentCompanySum);
@@ -389,11 +389,11 @@ namespace InnovativeTechnologies
 
 			var chartTitle = _chrtTitleLastRoundTotalCost + " " + round.ToString();
 			SetChartParameters(this.chart1, false, chartTitle, String.Empty, String.Empty, String.Empty);
-			double sumString;
+			double sumForAllCompanies;
 			// Установить Itog
-			sumString = GameModelLib.GameModel.GetMetricValuesSumForAllCompaniesAtRound("TotalCost", round, this._lstGameData);
+			sumForAllCompanies = GameModelLib.GameModel.GetMetricValuesSumForAllCompaniesAtRound("TotalCost", round, this._lstGameData);
 			chart1.Titles.Add("Secondary Title");
-			this.chart1.Titles[this.chart1.Titles.Count - 1].Text = @"Итог: " + sumString.ToString("0");
+			this.chart1.Titles[this.chart1.Titles.Count - 1].Text = @"Итог: " + sumForAllCompanies.ToString("0");
 			this.chart1.Titles[this.chart1.Titles.Count - 1].Font = new System.Drawing.Font("Trebuchet MS", 12F, System.Drawing.FontStyle.Regular);
 			this.chart1.Titles[this.chart1.Titles.Count - 1].ForeColor = System.Drawing.Color.DarkSlateBlue;
 
@@ -412,7 +412,7 @@ namespace InnovativeTechnologies
 				double currentCompanySum =
 				GameModelLib.GameModel.GetCompanyMetricSumInAllRegionsAtRound(
 					currentCompanyName, "TotalCost", round, this._lstGameData);
-				double currentCompanySumPercent = currentCompanySum / sumString;
+				double currentCompanySumPercent = currentCompanySum / sumForAllCompanies;
 				DataPointCollection points = this.chart1.Series["All Total Costs"].Points;
 				string value = currentCompanyName + @" " + currentCompanySumPercent.ToString("0.00%") + "\n" + currentCompanySum.ToString("0");
 				points.AddXY(value, currentCompanySum);
