@@ -183,24 +183,24 @@ namespace InnovativeTechnologies
 						metricAvgShare = metricValue / metricValuesSumForAll;
 					}
 
-					double metricCummulativeAvgShare_1 = 0.0;
+					double cumulativeSales = 0.0;
 					for (int h = 0; h <= j; h++)
 					{
 						string comp = lstFirmsAtRound[h];
 						double value = GameModelLib.GameModel.GetCompanyMetricSumInAllRegionsAtRound(comp, "Sales", round, _lstGameData);
-						metricCummulativeAvgShare_1 += value;
+						cumulativeSales += value;
 					}
 
-					double metricCummulativeAvgShare_2 = 0.0;
+					double cumulativeShare = 0.0;
 					if (metricValuesSumForAll != 0)
 					{
-						metricCummulativeAvgShare_2 = metricCummulativeAvgShare_1 / metricValuesSumForAll;
+						cumulativeShare = cumulativeSales / metricValuesSumForAll;
 					}
 
 					if (round == 1)	// в первом раунде все доли - равны
 					{
 						metricAvgShare = 1.0 / lstFirmsAtRound.Count;
-						metricCummulativeAvgShare_2 = ((double)j + 1.0) * metricAvgShare;
+						cumulativeShare = (j + 1.0) * metricAvgShare;
 					}
 
 					// выводим метку на текущем раунде
@@ -210,13 +210,13 @@ namespace InnovativeTechnologies
 						txtAnnotation.AxisX = chart1.ChartAreas[0].AxisX;
 						txtAnnotation.AxisY = chart1.ChartAreas[0].AxisY;
 						txtAnnotation.X = currRnd + 0.01;
-						txtAnnotation.Y = (0 + metricCummulativeAvgShare_2) / 1.0;
+						txtAnnotation.Y = cumulativeShare;
 						txtAnnotation.Text = compName + ": " + metricAvgShare.ToString("0.00%");
 						txtAnnotation.Font = new Font("Trebuchet MS", 8, FontStyle.Bold);
 						chart1.Annotations.Add(txtAnnotation);
 					}
 
-					chart1.Series[seriesName].Points.AddXY(round, metricCummulativeAvgShare_2);
+					chart1.Series[seriesName].Points.AddXY(round, cumulativeShare);
 
 					pointPosX++;
 				}
@@ -588,12 +588,12 @@ namespace InnovativeTechnologies
 
 				double metricValue = GameModelLib.GameModel.GetCompanyMetricSumInAllRegionsAtRound(compName, "Sales", currRnd, _lstGameData);
 				
-				double metricValuesAvait = metricValue / metricValuesSum;
-				if (Double.IsNaN(metricValuesAvait)) { metricValuesAvait = 0; }
+				double metricValueShare = metricValue / metricValuesSum;
+				if (Double.IsNaN(metricValueShare)) { metricValueShare = 0; }
 
 				var pointsCollection = chart1.Series["All Sales"].Points;
-				string pointLabelTtle = compName + " " + metricValuesAvait.ToString("0.00%") + "\n" + metricValue.ToString("0");
-				pointsCollection.AddXY(pointLabelTtle, metricValue);
+				string pointLabelTitle = compName + " " + metricValueShare.ToString("0.00%") + "\n" + metricValue.ToString("0");
+				pointsCollection.AddXY(pointLabelTitle, metricValue);
 				posX++;
 
 				if (lstFirmsAtRound[j] == currCompanyName)
