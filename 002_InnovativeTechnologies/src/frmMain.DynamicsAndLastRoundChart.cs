@@ -63,10 +63,10 @@ namespace InnovativeTechnologies
 				chart1.ChartAreas[chartAreaNameLastRound].Position.Height = 85f;
 			}
 			chart1.ChartAreas[chartAreaNameDynamics].AxisX.Minimum = 1.0;
-			chart1.ChartAreas[chartAreaNameDynamics].AxisX.Maximum = (double)GameSettings.MaxQRounds;
+			chart1.ChartAreas[chartAreaNameDynamics].AxisX.Maximum = GameSettings.MaxQRounds;
 			double dynamicsAxisMinimum = Math.Round(GameModel.GetMetricAbsoluteMinimum(chartSettings.MetricName, _lstGameData), 2);
-			dynamicsAxisMinimum -= Math.Abs(dynamicsAxisMinimum) * (double)chartSettings.MinDynamicsScalePercent;
-			double dynamicsAxisMaximum = Math.Round(GameModel.GetMetricAbsoluteMaximum(chartSettings.MetricName, _lstGameData), 2) * (1.0 + (double)chartSettings.MaxDynamicsScalePercent);
+			dynamicsAxisMinimum -= Math.Abs(dynamicsAxisMinimum) * chartSettings.MinDynamicsScalePercent;
+			double dynamicsAxisMaximum = Math.Round(GameModel.GetMetricAbsoluteMaximum(chartSettings.MetricName, _lstGameData), 2) * (1.0 + chartSettings.MaxDynamicsScalePercent);
 			chart1.ChartAreas[chartAreaNameDynamics].AxisY.Minimum = dynamicsAxisMinimum;
 			chart1.ChartAreas[chartAreaNameDynamics].AxisY.Maximum = dynamicsAxisMaximum;
 			chart1.ChartAreas[chartAreaNameDynamics].AxisY.LabelStyle.Format = chartSettings.NumberFormat;
