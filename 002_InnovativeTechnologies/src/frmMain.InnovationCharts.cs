@@ -127,7 +127,7 @@ namespace InnovativeTechnologies
         private void DrawChartMarketingExpenditures()
         {
             string strCurrentUserNm = AppCtrl.CurrentLoggedInUserName;
-            var srtPlayerCompanyName = this.GetFirmNameForCharts(strCurrentUserNm);
+            var strPlayerFirmName = this.GetFirmNameForCharts(strCurrentUserNm);
             var strRegion = GetRegionNameByCompoundName(strCurrentUserNm);
 
             var roundNumber = AppCtrl.CurrentRoundNumber - 1;
@@ -181,8 +181,7 @@ namespace InnovativeTechnologies
                             {
                                 var tlst = GameModel.GetMetricValuesAllRounds(lstPlayers[j],
                                     "MarketingMemory", _lstGameData);
-                                var value = tlst[ix][1];
-                                metricValueInFirm += value;
+                                metricValueInFirm += tlst[ix][1];
                             }
                         }
                         var metricValueInRegion =
@@ -269,7 +268,7 @@ namespace InnovativeTechnologies
             chart1.Series["Marketing Forecast Range"].Points.AddXY(roundNumber, 0.0, 1.0);
             chart1.Series["Marketing Forecast Range"].Points.AddXY(GameSettings.MaxQScenarioRounds, 0.0, 1.0);
 
-            var playerMarketForAllPeriods = srtPlayerCompanyName + ": Затраты на маркетинг"; // Mkt rate for all rounds
+            var playerMarketForAllPeriods = strPlayerFirmName + ": Затраты на маркетинг"; // Mkt rate for all rounds
             chart1.Series.Add(playerMarketForAllPeriods);
             chart1.Series[playerMarketForAllPeriods].ChartType = SeriesChartType.Column;
             chart1.Series[playerMarketForAllPeriods]["PointWidth"] = "0.2";
@@ -282,7 +281,7 @@ namespace InnovativeTechnologies
                 chart1.Series[playerMarketForAllPeriods].Points.AddXY(round, value);
                 indx++;
 
-                chart1.Series[playerMarketForAllPeriods].Points[indx].ToolTip = srtPlayerCompanyName + "\nРаунд: " + round + "\nЗатраты на маркетинг: " + value.ToString("0");
+                chart1.Series[playerMarketForAllPeriods].Points[indx].ToolTip = strPlayerFirmName + "\nРаунд: " + round + "\nЗатраты на маркетинг: " + value.ToString("0");
             }
 
             var annotation = new CalloutAnnotation();
@@ -346,7 +345,7 @@ namespace InnovativeTechnologies
             chart1.ChartAreas[0].AxisX.Minimum = 1;
             chart1.ChartAreas[0].AxisX.Maximum = GameSettings.MaxQScenarioRounds;
 
-            var yAxislMinimum = (double)0;
+            var yAxislMinimum = 0.0;
             var yAxislMaximum = 1.5 * GameModel.GetMaximumDifferentialDemand(GameSettings.MaxQScenarioRounds);
             var yAxisDelta = yAxislMaximum - yAxislMinimum;
 
@@ -434,7 +433,7 @@ namespace InnovativeTechnologies
             for (var i = 1; i <= GameSettings.MaxQScenarioRounds; i++)
             {
                 chart1.Series[strInnovationLifecycleCurve].Points.AddXY(i,
-                    GameModel.GetDifferentialDemandInRegion(i)/ 1);
+                    GameModel.GetDifferentialDemandInRegion(i));
             }
 
             // Range series (transparent background)
@@ -450,14 +449,14 @@ namespace InnovativeTechnologies
 
             if (GameSettings.MaxQScenarioRounds - roundNumber>6)
             {
-                var annotationF = AppCtrl.ResString("annTextInnovationForecast");
+                var annForecastText = AppCtrl.ResString("annTextInnovationForecast");
 
                 var txtAnnot = new TextAnnotation();
                 txtAnnot.AxisX = chart1.ChartAreas[0].AxisX;
                 txtAnnot.AxisY = chart1.ChartAreas[0].AxisY;
                 txtAnnot.X = (roundNumber + GameSettings.MaxQScenarioRounds) / 2.0 - 1;
                 txtAnnot.Y = (0 + yAxislMaximum) * 0.8;
-                txtAnnot.Text = annotationF; ;
+                txtAnnot.Text = annForecastText;
                 txtAnnot.Font = new Font("Trebuchet MS", 16, FontStyle.Bold);
                 txtAnnot.ForeColor = Color.MediumVioletRed;
                 chart1.Annotations.Add(txtAnnot);
@@ -475,7 +474,7 @@ namespace InnovativeTechnologies
             var pointIndx = -1;
             for (var i = 0; i < lstPlayers.Count; i++)
             {
-                var value = (double) 0;
+                double value = 0;
                 var playerName = lstPlayers[i];
                 if (this.CheckUserBelongsToCurrentPlayerRegion(playerName, strCurrentUserNm))
                 {
@@ -489,8 +488,7 @@ namespace InnovativeTechnologies
                     {
                         if (this.CheckUserBelongsToCurrentPlayerRegion(lstPlayers[j], playerName))
                         {
-                            var temp = GameModel.GetMetricAtRound("Sales", roundNumber, lstPlayers[j], _lstGameData);
-                            value += temp;
+                            value += GameModel.GetMetricAtRound("Sales", roundNumber, lstPlayers[j], _lstGameData);
                         }
                     }
 
@@ -498,21 +496,21 @@ namespace InnovativeTechnologies
                     chart1.Series["Player Markers"].Points.AddXY(roundNumber, value);
                     pointIndx++;
 
-                    var tt = AppCtrl.ResString("tooltipRound");
-                    var tt1 = AppCtrl.ResString("tooltipSales");
-                    var tt2 = AppCtrl.ResString("tooltipMarketShare");
-                    chart1.Series["Player Markers"].Points[pointIndx].ToolTip = strFirmName + "\n" + tt + ": " +
-                                                                                roundNumber + "\n" + tt1 + ": " +
-                                                                                playerSales.ToString("0") + "\n" + tt2 + ": " + playerMarketShare.ToString("0.00%");
-                    var tt4 = AppCtrl.ResString("pointLblMarketShare");
-                    chart1.Series["Player Markers"].Points[pointIndx].Label = strFirmName + ": " + playerSales.ToString("0") + "\n" + tt4+ ": " + playerMarketShare.ToString("0.00%");
+                    var tooltipRound = AppCtrl.ResString("tooltipRound");
+                    var tooltipSales = AppCtrl.ResString("tooltipSales");
+                    var tooltipMarketShare = AppCtrl.ResString("tooltipMarketShare");
+                    chart1.Series["Player Markers"].Points[pointIndx].ToolTip = strFirmName + "\n" + tooltipRound + ": " +
+                                                                                roundNumber + "\n" + tooltipSales + ": " +
+                                                                                playerSales.ToString("0") + "\n" + tooltipMarketShare + ": " + playerMarketShare.ToString("0.00%");
+                    var pointLblMarketShare = AppCtrl.ResString("pointLblMarketShare");
+                    chart1.Series["Player Markers"].Points[pointIndx].Label = strFirmName + ": " + playerSales.ToString("0") + "\n" + pointLblMarketShare+ ": " + playerMarketShare.ToString("0.00%");
 
                     chart1.Series["Player Markers"].Points[pointIndx]["LabelStyle"] = "Right";
                     chart1.Series["Player Markers"].Points[pointIndx].Font = new Font("Trebuchet MS", 8, FontStyle.Bold);
                 }
             }
 
-            var annotationD = AppCtrl.ResString("annTextDemandForInnovation");
+            var annDemandText = AppCtrl.ResString("annTextDemandForInnovation");
             // Arrows to annotate points
             var annotation = new CalloutAnnotation();
             annotation.AxisX = chart1.ChartAreas[0].AxisX;
@@ -525,14 +523,14 @@ namespace InnovativeTechnologies
             annotation.CalloutAnchorCap = LineAnchorCapStyle.Arrow;
             annotation.CalloutStyle = CalloutStyle.Rectangle;
             annotation.LineColor = Color.DarkSlateBlue;
-            annotation.Text = annotationD;
+            annotation.Text = annDemandText;
             annotation.Font = new Font("Trebuchet MS", 8, FontStyle.Bold);
             annotation.ForeColor = Color.DarkSlateGray;
             chart1.Annotations.Add(annotation);
 
             // total sales in previous round annotation
-            var ss = GameModel.GetSalesMetricSumAtRoundByRegion("Sales",strCurrentUserNm, roundNumber, _lstGameData);
-            var annotation1 = AppCtrl.ResString("annTextSalesSummary");
+            var salesSum = GameModel.GetSalesMetricSumAtRoundByRegion("Sales",strCurrentUserNm, roundNumber, _lstGameData);
+            var annSalesSummaryText = AppCtrl.ResString("annTextSalesSummary");
             var annotation2 = new CalloutAnnotation();
             annotation2.AxisX = chart1.ChartAreas[0].AxisX;
             annotation2.AxisY = chart1.ChartAreas[0].AxisY;
@@ -543,7 +541,7 @@ namespace InnovativeTechnologies
             annotation2.CalloutAnchorCap = LineAnchorCapStyle.Arrow;
             annotation2.CalloutStyle = CalloutStyle.Rectangle;
             annotation2.LineColor = Color.DarkSlateBlue;
-            annotation2.Text = annotation1 + ": " + ss.ToString("0");
+            annotation2.Text = annSalesSummaryText + ": " + salesSum.ToString("0");
             annotation2.Font = new Font("Trebuchet MS", 8, FontStyle.Bold);
             annotation2.ForeColor = Color.DarkSlateGray;
             chart1.Annotations.Add(annotation2);
