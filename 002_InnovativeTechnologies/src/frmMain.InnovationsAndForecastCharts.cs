@@ -98,7 +98,7 @@ namespace InnovativeTechnologies
                             double profitVal    = lstMetricTotalProfit[k][1];
                             double roiVal       = GameModel.GetMetricAtRound("TotalROI", round, playerName, _lstGameData);
                                                         
-                            chart1.Series[firmNameForChart].Points.AddXY(costVal / 1, profitVal / 1);
+                            chart1.Series[firmNameForChart].Points.AddXY(costVal, profitVal);
 
                             // Узнаем имя точки в серии
                             intPoints++;
@@ -159,7 +159,7 @@ namespace InnovativeTechnologies
                             double profitVal    = lstMetricTotalProfit[k][1];
                             double roiVal       = GameModel.GetMetricAtRound("TotalROI", round, playerName, _lstGameData);
 
-                            chart1.Series[firmNameForChart].Points.AddXY(costVal / 1, profitVal / 1);
+                            chart1.Series[firmNameForChart].Points.AddXY(costVal, profitVal);
 
                             // Узнаем имя точки в серии
                             intPoints++;
@@ -393,27 +393,26 @@ namespace InnovativeTechnologies
                         int rnd = (int)lstMetricSales[k][0];
 
                         // Значения Продаж
-                        double val1 = lstMetricSales[k][1];
+                        double salesValue = lstMetricSales[k][1];
 
                         // Значения Спроса
-                        double val2 = 0;
-                        val2 = lstMetricDemand[k][1];
+                        double demandValue = lstMetricDemand[k][1];
 
                         // Значения Прогноза
-                        double val3 = lstMetricOrder[k][1];
+                        double orderValue = lstMetricOrder[k][1];
 
                         // Добавим текущие значения
-                        chart1.Series[strSeriesNameDemand].Points.AddXY(rnd, val2);
-                        chart1.Series[strSeriesNameForecast].Points.AddXY(rnd, val3);
-                        chart1.Series[strSeriesNameSales].Points.AddXY(rnd, val1);
+                        chart1.Series[strSeriesNameDemand].Points.AddXY(rnd, demandValue);
+                        chart1.Series[strSeriesNameForecast].Points.AddXY(rnd, orderValue);
+                        chart1.Series[strSeriesNameSales].Points.AddXY(rnd, salesValue);
 
                         // Добавим подсказку
                         pointNumber++;
-                        chart1.Series[strSeriesNameDemand].Points[pointNumber].ToolTip = "Раунд: " + rnd.ToString() + "\nСпрос: " + val2.ToString("0");
+                        chart1.Series[strSeriesNameDemand].Points[pointNumber].ToolTip = "Раунд: " + rnd.ToString() + "\nСпрос: " + demandValue.ToString("0");
 
-                        chart1.Series[strSeriesNameForecast].Points[pointNumber].ToolTip = "Раунд: " + rnd.ToString() + "\nЗаказ: " + val3.ToString("0");
+                        chart1.Series[strSeriesNameForecast].Points[pointNumber].ToolTip = "Раунд: " + rnd.ToString() + "\nЗаказ: " + orderValue.ToString("0");
 
-                        chart1.Series[strSeriesNameSales].Points[pointNumber].ToolTip = "Раунд: " + rnd.ToString() + "\nПродажи: " + val1.ToString("0");
+                        chart1.Series[strSeriesNameSales].Points[pointNumber].ToolTip = "Раунд: " + rnd.ToString() + "\nПродажи: " + salesValue.ToString("0");
 
                         // Если это текущий раунд, то отметим его специальным символом
                         if (rnd == curRound)
@@ -432,15 +431,15 @@ namespace InnovativeTechnologies
                             double marketShare = GameModel.GetMetricAtRound("MarketShare", curRound, playerName, _lstGameData);
 
                             // Также добавим надпись к текущей точке
-                            chart1.Series["Player Markers"].Points.AddXY(rnd, val1);
+                            chart1.Series["Player Markers"].Points.AddXY(rnd, salesValue);
                             markerIndex++;
                             chart1.Series["Player Markers"].Points[markerIndex].ToolTip = firmNameForChart + "\nРаунд: " + curRound.ToString() +
-                                                                                          "\nПродажи: " + val1.ToString("0") +
+                                                                                          "\nПродажи: " + salesValue.ToString("0") +
                                                                                           "\nРыночная доля: " + marketShare.ToString("0.00%");
 
-                            chart1.Series["Player Markers"].Points.AddXY(rnd, val2);
+                            chart1.Series["Player Markers"].Points.AddXY(rnd, demandValue);
                             markerIndex++;
-                            chart1.Series["Player Markers"].Points.AddXY(rnd, val3);
+                            chart1.Series["Player Markers"].Points.AddXY(rnd, orderValue);
                             markerIndex++;
                             
                         }
