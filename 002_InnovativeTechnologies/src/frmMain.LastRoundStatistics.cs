@@ -150,7 +150,7 @@ namespace InnovativeTechnologies
 
                 if (Double.IsNaN(profitsShare)) { profitsShare = 0; }
 
-                chart1.Series["Profits in All Regions"].Points.AddXY(localCmpName, 1.0 * profits);
+                chart1.Series["Profits in All Regions"].Points.AddXY(localCmpName, profits);
                 pointIndex++;
                 chart1.Series["Profits in All Regions"].Points[pointIndex].Label = profits.ToString("0") + " (" + profitsShare.ToString("0.00%") + ")";
                 chart1.Series["Profits in All Regions"].Points[pointIndex]["LabelStyle"] = "Right";
@@ -260,27 +260,27 @@ namespace InnovativeTechnologies
                 double profit = GameModel.GetMetricAtRound("AverageProfit", roundNbr, localCompound, _lstGameData);
 
 
-                int pnrCounter = 0;
-                string pointProducttionCostName = AppCtrl.ResString("pointNameProductionCost");
-                chart1.Series["Player " + localCmpName].Points.AddXY(pointProducttionCostName, prodCost);
-                chart1.Series["Player " + localCmpName].Points[pnrCounter].Label = prodCost.ToString("0.00") + "\n(" + (prodCost / avePrice).ToString("0.00%") + ")";
-                chart1.Series["Player " + localCmpName].Points[pnrCounter]["LabelStyle"] = "Right";
-                pnrCounter++;
+                int pointIndex = 0;
+                string pointProductionCostName = AppCtrl.ResString("pointNameProductionCost");
+                chart1.Series["Player " + localCmpName].Points.AddXY(pointProductionCostName, prodCost);
+                chart1.Series["Player " + localCmpName].Points[pointIndex].Label = prodCost.ToString("0.00") + "\n(" + (prodCost / avePrice).ToString("0.00%") + ")";
+                chart1.Series["Player " + localCmpName].Points[pointIndex]["LabelStyle"] = "Right";
+                pointIndex++;
                 string pointRDShareName = AppCtrl.ResString("pointNameRDShare");
                 chart1.Series["Player " + localCmpName].Points.AddXY(pointRDShareName, rdPayment);
-                chart1.Series["Player " + localCmpName].Points[pnrCounter].Label = rdPayment.ToString("0.00") + "\n(" + (rdPayment / avePrice).ToString("0.00%") + ")";
-                chart1.Series["Player " + localCmpName].Points[pnrCounter]["LabelStyle"] = "Right";
-                pnrCounter++;
+                chart1.Series["Player " + localCmpName].Points[pointIndex].Label = rdPayment.ToString("0.00") + "\n(" + (rdPayment / avePrice).ToString("0.00%") + ")";
+                chart1.Series["Player " + localCmpName].Points[pointIndex]["LabelStyle"] = "Right";
+                pointIndex++;
                 string pointCreditPaymentName = AppCtrl.ResString("pointNameCreditPayment");
                 chart1.Series["Player " + localCmpName].Points.AddXY(pointCreditPaymentName, creditPayment);
-                chart1.Series["Player " + localCmpName].Points[pnrCounter].Label = creditPayment.ToString("0.00") + "\n(" + (creditPayment / avePrice).ToString("0.00%") + ")";
-                chart1.Series["Player " + localCmpName].Points[pnrCounter]["LabelStyle"] = "Right";
-                pnrCounter++;
+                chart1.Series["Player " + localCmpName].Points[pointIndex].Label = creditPayment.ToString("0.00") + "\n(" + (creditPayment / avePrice).ToString("0.00%") + ")";
+                chart1.Series["Player " + localCmpName].Points[pointIndex]["LabelStyle"] = "Right";
+                pointIndex++;
                 string pointProfitName = AppCtrl.ResString("pointNameProfit");
                 chart1.Series["Player " + localCmpName].Points.AddXY(pointProfitName, profit);
-                chart1.Series["Player " + localCmpName].Points[pnrCounter].Label = profit.ToString("0.00") + "\n(" + (profit / avePrice).ToString("0.00%") + ")";
-                chart1.Series["Player " + localCmpName].Points[pnrCounter]["LabelStyle"] = "Right";
-                pnrCounter++;
+                chart1.Series["Player " + localCmpName].Points[pointIndex].Label = profit.ToString("0.00") + "\n(" + (profit / avePrice).ToString("0.00%") + ")";
+                chart1.Series["Player " + localCmpName].Points[pointIndex]["LabelStyle"] = "Right";
+                pointIndex++;
 
             }
         }
