@@ -208,8 +208,8 @@ chart1.Annotations.Clear();
 
 
 int chartRounds = 5;
-int chartInnovator2Scale = chartRounds + 1;
-chart1.ChartAreas[0].AxisY2.Maximum = chartInnovator2Scale;
+int axisY2Maximum = chartRounds + 1;
+chart1.ChartAreas[0].AxisY2.Maximum = axisY2Maximum;
 
 List<string> userNamesList = GameModel.GetPlayersNamesAtRound(_lstGameData, roundCountGoneBy);
 
@@ -252,10 +252,10 @@ for (int i = 0; i < userNamesList.Count; i++)
 {
     if(userNamesList[i] != userName && CheckUserBelongsToCurrentPlayerRegion(userNamesList[i], userName))
     {
-        string companyNameI = userNamesList[i];
+        string competitorName = userNamesList[i];
         string companyNameIPretty = GetFirmNameForCharts(userNamesList[i]);
 
-        List<double[]> lstCompanyI = GameModel.GetMetricValuesAllRounds(companyNameI, "Price", _lstGameData);
+        List<double[]> lstCompanyI = GameModel.GetMetricValuesAllRounds(competitorName, "Price", _lstGameData);
         chart1.Series.Add(companyNameIPretty);
         chart1.Series[companyNameIPretty].ChartType = SeriesChartType.Line;
         chart1.Series[companyNameIPretty].MarkerStyle = MarkerStyle.Circle;
@@ -375,7 +375,7 @@ for (int i = 0; i < playerNames.Count; i++)
         {
             if (lstPlayerMSharesAllRounds[j][0] == roundCountGoneBy)
             {
-                double value = (double)lstPlayerMSharesAllRounds[j][1];
+                double value = lstPlayerMSharesAllRounds[j][1];
                 chart1.Series["MarketSharesNextRound"].Points.AddXY(playerNameForCharts +" - "+ value.ToString("0.00%"), value);
                 yCoordCount++;
                 break;
@@ -421,11 +421,9 @@ if (roundCountGoneBy > 1 )
 }
 chart1.ChartAreas[0].AxisY.LabelStyle.Format = "0";
 
-string companyName = userName;
-
-List<double[]> lstCompanyRevenue = GameModel.GetMetricValuesAllRounds(companyName, "Revenue", _lstGameData);
-List<double[]> lstCompanyCost = GameModel.GetMetricValuesAllRounds(companyName, "Cost", _lstGameData);
-List<double[]> lstCompanyProfit = GameModel.GetMetricValuesAllRounds(companyName, "Profit", _lstGameData);
+List<double[]> lstCompanyRevenue = GameModel.GetMetricValuesAllRounds(userName, "Revenue", _lstGameData);
+List<double[]> lstCompanyCost = GameModel.GetMetricValuesAllRounds(userName, "Cost", _lstGameData);
+List<double[]> lstCompanyProfit = GameModel.GetMetricValuesAllRounds(userName, "Profit", _lstGameData);
 
 string revSeriesName = userCompanyName + ": Выручка"; 
 string profitSeriesName = userCompanyName + ": Прибыль";
@@ -544,7 +542,7 @@ for (int i = 0; i < playerNames.Count; i++)
         {
             if (lstPlayerPricesAllRounds[j][0] == roundCountGoneBy)
             {
-                double value = (double)lstPlayerPricesAllRounds[j][1];
+                double value = lstPlayerPricesAllRounds[j][1];
                 chart1.Series["Next Round Prices"].Points.AddXY(playerNameForCharts, value * 0.9);
                 yCoordCount++;
                 chart1.Series["Next Round Prices"].Points[yCoordCount].Label = value.ToString("0");
