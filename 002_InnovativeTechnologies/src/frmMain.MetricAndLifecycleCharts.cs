@@ -68,21 +68,21 @@ namespace InnovativeTechnologies
                 technologiesAtRounds[roundNumber] = _allTechnologies.Where(tech => tech.StartTimeMoment == roundNum && tech.Name != GameSettings.BaseTechnologyName).ToArray();
             }
 
-            double[][] datesForTechnologies_X = new double[GameSettings.MaxQRounds][];
+            double[][] technologyOrdinates = new double[GameSettings.MaxQRounds][];
 
             for (int t = 0; t < GameSettings.MaxQRounds; t++)
             {
                 int roundNumber = t + 1;
                 int numberOfTechnologiesAtRound = technologiesAtRounds[t].Length;
-                datesForTechnologies_X[t] = new double[numberOfTechnologiesAtRound];
+                technologyOrdinates[t] = new double[numberOfTechnologiesAtRound];
                 if (numberOfTechnologiesAtRound > 0)
                 {
-                    double demandAtRound_D = GameModel.GetDifferentialDemandInRegion(roundNumber);
-                    double numberOfSteps = (secondaryYScale - demandAtRound_D) / (numberOfTechnologiesAtRound + 1);
+                    double demandAtRound = GameModel.GetDifferentialDemandInRegion(roundNumber);
+                    double stepSize = (secondaryYScale - demandAtRound) / (numberOfTechnologiesAtRound + 1);
                     for (int tech = 0; tech < technologiesAtRounds[t].Length; tech++)
                     {
-                        double ordinate = secondaryYScale - 0.5 * (tech + 1) * numberOfSteps;
-                        datesForTechnologies_X[t][tech] = ordinate;
+                        double ordinate = secondaryYScale - 0.5 * (tech + 1) * stepSize;
+                        technologyOrdinates[t][tech] = ordinate;
                     }
                 }
             }
@@ -111,7 +111,7 @@ namespace InnovativeTechnologies
             for (int roundNumber = 1; roundNumber <= GameSettings.MaxQScenarioRounds; roundNumber++)
             {
                 chart1.Series[seriesNameInnovationCurve].Points.AddXY(roundNumber,
-                    GameModel.GetDifferentialDemandInRegion(roundNumber) / 1.0);
+                    GameModel.GetDifferentialDemandInRegion(roundNumber));
             }
 
             // Введение технологий
@@ -124,7 +124,7 @@ namespace InnovativeTechnologies
 
             foreach (int technologyIntroductionRound in technologyIntroductionRounds)
             {
-                double yMax = datesForTechnologies_X[technologyIntroductionRound - 1].Max();
+                double yMax = technologyOrdinates[technologyIntroductionRound - 1].Max();
 
                 string seriesNameStartTechnologies = AppCtrl.ResString("seriesNameTechnologiesAtRound")
                     + " " + technologyIntroductionRound.ToString();
@@ -176,7 +176,7 @@ namespace InnovativeTechnologies
                 {
                     for (int tech = 0; tech < technologiesAtRounds[t].Length; tech++)
                     {
-                        chart1.Series[technologiesSeriesName].Points.AddXY(roundNumber, datesForTechnologies_X[t][tech]);
+                        chart1.Series[technologiesSeriesName].Points.AddXY(roundNumber, technologyOrdinates[t][tech]);
                         pointIndex++;
                         chart1.Series[technologiesSeriesName].Points[pointIndex].Label = technologiesAtRounds[t][tech].Name;
                         chart1.Series[technologiesSeriesName].Points[pointIndex]["LabelStyle"] = "Right";
@@ -226,26 +226,26 @@ namespace InnovativeTechnologies
 
                 for (int t = 0; t < numberOfRounds; t++)
                 {
-                    int RoundNumber = t + 1;
+                    int roundNumber = t + 1;
 
                     double valueAtRound = GameModel.GetMetricAtRound(chartSettings.MetricName,
-                        RoundNumber, playerName_, _lstGameData);
+                        roundNumber, playerName_, _lstGameData);
 
                     string technologyNameAtRound = _lstGameData[t].PlayerAnswers[c].PlayerTechnology.Name;
 
                     chart1.Series[seriesNameProduction]
-                        .Points.AddXY(RoundNumber, valueAtRound);
+                        .Points.AddXY(roundNumber, valueAtRound);
 
                     pointIndex++;
 
                     chart1.Series[seriesNameProduction].Points[pointIndex].ToolTip = companyName_
                         + "\n"
-                        + AppCtrl.ResString("tooltipRound") + ": " + RoundNumber.ToString()
+                        + AppCtrl.ResString("tooltipRound") + ": " + roundNumber.ToString()
                         + "\n"
                         + chartSettings.PrimaryAxisYTitle + ": "
                         + valueAtRound.ToString(chartSettings.NumberFormat);
 
-                    if (RoundNumber == currentRoundNumber)
+                    if (roundNumber == currentRoundNumber)
                     {
                         chart1.Series[seriesNameProduction].Points[pointIndex].Label = 
                             companyName_ + ": " + valueAtRound.ToString(chartSettings.NumberFormat);
@@ -271,7 +271,7 @@ namespace InnovativeTechnologies
             int numOfRounds = 11;
             int T = _allTechnologies.Count(tech => tech.Name != GameSettings.BaseTechnologyName);
             int Q = GameSettings.MaxQRounds;
-            string[] companyNames = _lstGameData[0].PlayerAnswers
+            string[] playerNames = _lstGameData[0].PlayerAnswers
                 .Where(ans => ans.Type == "Player").Select(player => player.PlayerName).ToArray();
 
             // technologyHistoryItems
@@ -402,7 +402,7 @@ namespace InnovativeTechnologies
             for (int q = 1; q <= GameSettings.MaxQRounds; q++)
             {
                 chart1.Series[seriesNameLifecycle].Points.AddXY(q,
-                    GameModel.GetDifferentialDemandInRegion(q) / 1.0);
+                    GameModel.GetDifferentialDemandInRegion(q));
             }
 
             // -------------------------
