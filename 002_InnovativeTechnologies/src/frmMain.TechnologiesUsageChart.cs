@@ -134,7 +134,7 @@ namespace InnovativeTechnologies
 
             for (int t = 1; t <= GameSettings.MaxQRounds; t++)
             {
-                chart1.Series[seriesNameInnovationLifecycleCurve].Points.AddXY(t, GameModel.GetDifferentialDemandInRegion(t)/1);
+                chart1.Series[seriesNameInnovationLifecycleCurve].Points.AddXY(t, GameModel.GetDifferentialDemandInRegion(t));
             }
 
             string seriesNameNextRoundLine = AppCtrl.ResString("seriesNameNextRoundLine");
@@ -490,17 +490,17 @@ namespace InnovativeTechnologies
             var minResultativity = 1-_allTechnologies.Where(tech => tech.Name!=GameSettings.BaseTechnologyName).Max(tech => tech.DecreaseCoefficient);
             var disruptionThreshold = chartSettings.DisruptionThreshold;
 
-            var yMinTable2 = minRDCost - 0.35*minRDCost;
-            var yMaxTable2 = maxRDCost + 0.35*maxRDCost;
-            var xMinTable2 = minResultativity - 0.5 * minResultativity;
-            var xMaxTable2 = maxResultativity + 0.5 * maxResultativity;
+            var rdCostAxisMinimum = minRDCost - 0.35*minRDCost;
+            var rdCostAxisMaximum = maxRDCost + 0.35*maxRDCost;
+            var resultativityAxisMinimum = minResultativity - 0.5 * minResultativity;
+            var resultativityAxisMaximum = maxResultativity + 0.5 * maxResultativity;
 
-            chart1.ChartAreas[chartAreaTechnologiesMarketName].AxisX.Minimum = yMinTable2;
-            chart1.ChartAreas[chartAreaTechnologiesMarketName].AxisX.Maximum = yMaxTable2;
+            chart1.ChartAreas[chartAreaTechnologiesMarketName].AxisX.Minimum = rdCostAxisMinimum;
+            chart1.ChartAreas[chartAreaTechnologiesMarketName].AxisX.Maximum = rdCostAxisMaximum;
             chart1.ChartAreas[chartAreaTechnologiesMarketName].AxisX.Interval = 100000;
 
-            chart1.ChartAreas[chartAreaTechnologiesMarketName].AxisY.Minimum = xMinTable2;
-            chart1.ChartAreas[chartAreaTechnologiesMarketName].AxisY.Maximum = xMaxTable2;
+            chart1.ChartAreas[chartAreaTechnologiesMarketName].AxisY.Minimum = resultativityAxisMinimum;
+            chart1.ChartAreas[chartAreaTechnologiesMarketName].AxisY.Maximum = resultativityAxisMaximum;
 
             chart1.ChartAreas[chartAreaTechnologiesMarketName].AxisY.LabelStyle.Format = "0%";
 
@@ -522,8 +522,8 @@ namespace InnovativeTechnologies
             chart1.Series[seriesNameDisruptiveInnovationsArea].ChartArea = chartAreaTechnologiesMarketName;
             chart1.Series[seriesNameDisruptiveInnovationsArea].Color = Color.FromArgb(96, 94, 206, 255);
             chart1.Series[seriesNameDisruptiveInnovationsArea].IsVisibleInLegend = false;
-            chart1.Series[seriesNameDisruptiveInnovationsArea].Points.AddXY(yMinTable2, disruptionThreshold, xMaxTable2);
-            chart1.Series[seriesNameDisruptiveInnovationsArea].Points.AddXY(yMaxTable2, disruptionThreshold, xMaxTable2);
+            chart1.Series[seriesNameDisruptiveInnovationsArea].Points.AddXY(rdCostAxisMinimum, disruptionThreshold, resultativityAxisMaximum);
+            chart1.Series[seriesNameDisruptiveInnovationsArea].Points.AddXY(rdCostAxisMaximum, disruptionThreshold, resultativityAxisMaximum);
 
             string seriesNameImprovingInnovationsArea = AppCtrl.ResString("seriesNameImprovingInnovationsArea");
             chart1.Series.Add(seriesNameImprovingInnovationsArea);
@@ -531,8 +531,8 @@ namespace InnovativeTechnologies
             chart1.Series[seriesNameImprovingInnovationsArea].ChartArea = chartAreaTechnologiesMarketName;
             chart1.Series[seriesNameImprovingInnovationsArea].Color = Color.FromArgb(64, 94, 206, 255);
             chart1.Series[seriesNameImprovingInnovationsArea].IsVisibleInLegend = false;
-            chart1.Series[seriesNameImprovingInnovationsArea].Points.AddXY(yMinTable2, xMinTable2, disruptionThreshold);
-            chart1.Series[seriesNameImprovingInnovationsArea].Points.AddXY(yMaxTable2, xMinTable2, disruptionThreshold);
+            chart1.Series[seriesNameImprovingInnovationsArea].Points.AddXY(rdCostAxisMinimum, resultativityAxisMinimum, disruptionThreshold);
+            chart1.Series[seriesNameImprovingInnovationsArea].Points.AddXY(rdCostAxisMaximum, resultativityAxisMinimum, disruptionThreshold);
 
             var seriesNameTechnologiesUsedBefore = AppCtrl.ResString("seriesNameTechnologiesUsedBefore");
             chart1.Series.Add(seriesNameTechnologiesUsedBefore);
@@ -631,8 +631,8 @@ namespace InnovativeTechnologies
             ann_textDisruptiveTechnologies2.Text = AppCtrl.ResString("annTextDisruptiveTechnologies");
             ann_textDisruptiveTechnologies2.Font = new Font("Trebuchet MS", 10F, FontStyle.Bold);
             ann_textDisruptiveTechnologies2.ForeColor = Color.FromArgb(0, 90, 130);
-            ann_textDisruptiveTechnologies2.X = yMaxTable2 - 0.35 * yMaxTable2;
-            ann_textDisruptiveTechnologies2.Y = xMaxTable2 - 0.01 * xMaxTable2;
+            ann_textDisruptiveTechnologies2.X = rdCostAxisMaximum - 0.35 * rdCostAxisMaximum;
+            ann_textDisruptiveTechnologies2.Y = resultativityAxisMaximum - 0.01 * resultativityAxisMaximum;
             ann_textDisruptiveTechnologies2.ClipToChartArea = chartAreaTechnologiesMarketName;
             chart1.Annotations.Add(ann_textDisruptiveTechnologies2);
 
@@ -642,8 +642,8 @@ namespace InnovativeTechnologies
             ann_textImprovingTechnologies2.Text = AppCtrl.ResString("annTextImprovingTechnologies");
             ann_textImprovingTechnologies2.Font = new Font("Trebuchet MS", 10F, FontStyle.Bold);
             ann_textImprovingTechnologies2.ForeColor = Color.FromArgb(0, 90, 130);
-            ann_textImprovingTechnologies2.X = yMaxTable2 - 0.35 * yMaxTable2;
-            ann_textImprovingTechnologies2.Y = xMinTable2 + 3 * xMinTable2;
+            ann_textImprovingTechnologies2.X = rdCostAxisMaximum - 0.35 * rdCostAxisMaximum;
+            ann_textImprovingTechnologies2.Y = resultativityAxisMinimum + 3 * resultativityAxisMinimum;
             ann_textImprovingTechnologies2.ClipToChartArea = chartAreaTechnologiesMarketName;
             chart1.Annotations.Add(ann_textImprovingTechnologies2);
             #endregion
