@@ -148,13 +148,13 @@ namespace InnovativeTechnologies
                 for (int iRoundIndex = 0; iRoundIndex < iDataCompletedRounds; iRoundIndex++)
                 {
                     int iRoundNumber = iRoundIndex + 1;
-                    double dUnitCost = GameModel.GetMetricAtRound("Revenue", iRoundNumber, arrPlayerUserNames[iPlayerNameIndex], _lstGameData);
-                    chart1.Series[RevenueSeriesName].Points.AddXY(iRoundNumber, dUnitCost);
+                    double dRevenue = GameModel.GetMetricAtRound("Revenue", iRoundNumber, arrPlayerUserNames[iPlayerNameIndex], _lstGameData);
+                    chart1.Series[RevenueSeriesName].Points.AddXY(iRoundNumber, dRevenue);
 
                     // Display Legend at last round
                     if (iRoundNumber == iCurrentRoundNumber)
                     {
-                        chart1.Series[RevenueSeriesName].Points[iRoundIndex].Label = sPlayerName + ": " + dUnitCost.ToString("0");
+                        chart1.Series[RevenueSeriesName].Points[iRoundIndex].Label = sPlayerName + ": " + dRevenue.ToString("0");
                         chart1.Series[RevenueSeriesName].Points[iRoundIndex]["LabelStyle"] = "Right";
                         chart1.Series[RevenueSeriesName].Points[iRoundIndex].Font = new Font("Trebuchet MS", 8, System.Drawing.FontStyle.Bold);
                     }
@@ -227,12 +227,12 @@ namespace InnovativeTechnologies
             dMinOffsetPercent = 0.1;
             dMaxOffsetPercent = 0.1;
 
-            double dMinRevYValue = Math.Round(GameModel.GetMetricAbsoluteMinimum("Profit", _lstGameData), 2);
-            dMinRevYValue -= Math.Abs(dMinRevYValue) * dMinOffsetPercent;
-            double dMaxRevYValue = Math.Round(GameModel.GetMetricAbsoluteMaximum("Profit", _lstGameData), 2) * (1.0 + dMaxOffsetPercent);
-            chart1.ChartAreas[areaName_Profit].AxisY.Minimum = dMinRevYValue;
-            chart1.ChartAreas[areaName_Profit].AxisY.Maximum = dMaxRevYValue;
-            if ((Math.Abs(dMinRevYValue) < 0.001) && (Math.Abs(dMaxRevYValue) < 0.001))
+            double dMinProfitYValue = Math.Round(GameModel.GetMetricAbsoluteMinimum("Profit", _lstGameData), 2);
+            dMinProfitYValue -= Math.Abs(dMinProfitYValue) * dMinOffsetPercent;
+            double dMaxProfitYValue = Math.Round(GameModel.GetMetricAbsoluteMaximum("Profit", _lstGameData), 2) * (1.0 + dMaxOffsetPercent);
+            chart1.ChartAreas[areaName_Profit].AxisY.Minimum = dMinProfitYValue;
+            chart1.ChartAreas[areaName_Profit].AxisY.Maximum = dMaxProfitYValue;
+            if ((Math.Abs(dMinProfitYValue) < 0.001) && (Math.Abs(dMaxProfitYValue) < 0.001))
             {
                 chart1.ChartAreas[areaName_Profit].AxisY.Minimum = 0;
                 chart1.ChartAreas[areaName_Profit].AxisY.Maximum = 100000;
@@ -308,13 +308,13 @@ namespace InnovativeTechnologies
                 for (int iRoundIndex = 0; iRoundIndex < iDataCompletedRounds; iRoundIndex++)
                 {
                     int iRoundNumber = iRoundIndex + 1;
-                    double dUnitCost = GameModel.GetMetricAtRound("Profit", iRoundNumber, arrPlayerUserNames[iPlayerNameIndex], _lstGameData);
-                    chart1.Series[ProfitSeriesName].Points.AddXY(iRoundNumber, dUnitCost);
+                    double dProfit = GameModel.GetMetricAtRound("Profit", iRoundNumber, arrPlayerUserNames[iPlayerNameIndex], _lstGameData);
+                    chart1.Series[ProfitSeriesName].Points.AddXY(iRoundNumber, dProfit);
 
                     // Display Legend at last round
                     if (iRoundNumber == iCurrentRoundNumber)
                     {
-                        chart1.Series[ProfitSeriesName].Points[iRoundIndex].Label = sPlayerName + ": " + dUnitCost.ToString("0");
+                        chart1.Series[ProfitSeriesName].Points[iRoundIndex].Label = sPlayerName + ": " + dProfit.ToString("0");
                         chart1.Series[ProfitSeriesName].Points[iRoundIndex]["LabelStyle"] = "Right";
                         chart1.Series[ProfitSeriesName].Points[iRoundIndex].Font = new Font("Trebuchet MS", 8, System.Drawing.FontStyle.Bold);
                     }
