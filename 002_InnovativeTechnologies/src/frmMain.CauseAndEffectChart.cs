@@ -159,7 +159,7 @@ namespace InnovativeTechnologies
 
                 double minValueForCauseAreaAtChart
                         = System.Math.Round(minimalMetricValueForCauseArea, 2)
-                        * (1 - (1 * chartSettings.MinCauseScalePercent));
+                        * (1 - chartSettings.MinCauseScalePercent);
                 double maxValueForCauseAreaAtChart
                         = System.Math.Round(maximalMetricValueForCauseArea, 2)
                         * (1 + chartSettings.MaxCauseScalePercent);
@@ -187,7 +187,7 @@ namespace InnovativeTechnologies
 
                 double minValueForEffectAreaAtChart
                         = System.Math.Round(minimalMetricValueForEffectArea, 2)
-                        * (1 - (1 * chartSettings.MinEffectScalePercent));
+                        * (1 - chartSettings.MinEffectScalePercent);
                 double maxValueForEffectAreaAtChart
                         = System.Math.Round(maximalMetricValueForEffectArea, 2)
                         * (1 + chartSettings.MaxEffectScalePercent);
@@ -205,18 +205,18 @@ namespace InnovativeTechnologies
             //вывод первой области графика на экран
             for (int playerIndex = 0; playerIndex < playersCount; playerIndex++)
             {
-                string playerNameChart2 = lstFirmNames[playerIndex];
+                string chartFirmName = lstFirmNames[playerIndex];
                 List<object[]> roundsWithTech = GameModel.GetTechnologiesUsedAtAllRounds(
                                 lstPlayerNames[playerIndex],
                                 _lstGameData
                 );
 
-                string lineNameCause = $"{playerNameChart2}: {chartSettings.AxisYTitleCauseArea}";
+                string lineNameCause = $"{chartFirmName}: {chartSettings.AxisYTitleCauseArea}";
                 // Создадим Line-series для показателя причинной связи
                 chart1.Series.Add(lineNameCause);
                 chart1.Series[lineNameCause].ChartArea = causeAreaName;
                 chart1.Series[lineNameCause].ChartType = SeriesChartType.Line;
-                chart1.Series[lineNameCause].LegendText = playerNameChart2;
+                chart1.Series[lineNameCause].LegendText = chartFirmName;
                 chart1.Series[lineNameCause].MarkerStyle = MarkerStyle.Circle;
                 chart1.Series[lineNameCause].MarkerSize = 5;
                 chart1.Series[lineNameCause].BorderWidth = 3;
@@ -244,13 +244,13 @@ namespace InnovativeTechnologies
                     if (roundNumber == currentRoundNumber)
                     {
                         chart1.Series[lineNameCause].Points[roundIndex].Label
-                                = $"{playerNameChart2}: {causeValue.ToString(chartSettings.NumberFormatCauseArea)}";
+                                = $"{chartFirmName}: {causeValue.ToString(chartSettings.NumberFormatCauseArea)}";
                     }
 
                     if (roundNumber == currentRoundNumber)
                     {
                         chart1.Series[lineNameCause].Points[roundIndex].Label
-                                = $"{playerNameChart2}: {causeValue.ToString(chartSettings.NumberFormatCauseArea)}";
+                                = $"{chartFirmName}: {causeValue.ToString(chartSettings.NumberFormatCauseArea)}";
                         chart1.Series[lineNameCause].Points[roundIndex]["LabelStyle"] = "Right";
                         chart1.Series[lineNameCause].Points[roundIndex].Font
                                 = new Font("Trebuchet MS", 8, FontStyle.Bold);
@@ -280,17 +280,17 @@ namespace InnovativeTechnologies
             //вывод второй области графика на экран
             for (int playerIndex = 0; playerIndex < playersCount; playerIndex++)
             {
-                string playerNameChart2 = lstFirmNames[playerIndex];
+                string chartFirmName = lstFirmNames[playerIndex];
                 List<object[]> roundsWithTech = GameModel.GetTechnologiesUsedAtAllRounds(
                                 lstPlayerNames[playerIndex],
                                 _lstGameData
                 );
 
-                string lineNameEffect = $"{playerNameChart2}: {chartSettings.AxisYTitleEffectArea}";
+                string lineNameEffect = $"{chartFirmName}: {chartSettings.AxisYTitleEffectArea}";
                 chart1.Series.Add(lineNameEffect);
                 chart1.Series[lineNameEffect].ChartArea = effectAreaName;
                 chart1.Series[lineNameEffect].ChartType = SeriesChartType.Line;
-                chart1.Series[lineNameEffect].LegendText = playerNameChart2;
+                chart1.Series[lineNameEffect].LegendText = chartFirmName;
                 // Создадим Line-series для показателя следственной связи
                 chart1.Series[lineNameEffect].ChartType = SeriesChartType.Line;
                 chart1.Series[lineNameEffect].MarkerStyle = MarkerStyle.Circle;
@@ -321,7 +321,7 @@ namespace InnovativeTechnologies
                     if (roundNumber == currentRoundNumber)
                     {
                         chart1.Series[lineNameEffect].Points[roundIndex].Label
-                                = $"{playerNameChart2}: {effectValue.ToString(chartSettings.NumberFormatEffectArea)}";
+                                = $"{chartFirmName}: {effectValue.ToString(chartSettings.NumberFormatEffectArea)}";
                         chart1.Series[lineNameEffect].Points[roundIndex]["LabelStyle"] = "Right";
                         chart1.Series[lineNameEffect].Points[roundIndex].Font
                                 = new Font("Trebuchet MS", 8, FontStyle.Bold);
@@ -457,7 +457,7 @@ namespace InnovativeTechnologies
             double chartPriceMinValue = System.Math.Round(
                         GameModel.GetMetricAbsoluteMinimum("Price", this._lstGameData),
                         2
-            ) * (1 - (1 * minDiapazonPriceScalePercent));
+            ) * (1 - minDiapazonPriceScalePercent);
             double chartPriceMaxValue = System.Math.Round(
                         GameModel.GetMetricAbsoluteMaximum("Price", this._lstGameData),
                         2
@@ -470,7 +470,7 @@ namespace InnovativeTechnologies
             this.chart1.ChartAreas[areaNameUnitCost].AxisX.Maximum = GameSettings.MaxQRounds;
 
             double minDiapazonUnitCostScalePercent = 0.1;
-            double maxDiapazonUnitCostScaePercent = 0.1;
+            double maxDiapazonUnitCostScalePercent = 0.1;
             double chartUnitCostMinValue = System.Math.Round(
                         GameModel.GetMetricAbsoluteMinimum("UnitCost", this._lstGameData),
                         2
@@ -478,23 +478,23 @@ namespace InnovativeTechnologies
             double chartUnitCostMaxValue = System.Math.Round(
                         GameModel.GetMetricAbsoluteMaximum("UnitCost", this._lstGameData),
                         2
-            ) * (1 + maxDiapazonUnitCostScaePercent);
+            ) * (1 + maxDiapazonUnitCostScalePercent);
             this.chart1.ChartAreas[areaNameUnitCost].AxisY.Minimum = chartUnitCostMinValue;
             this.chart1.ChartAreas[areaNameUnitCost].AxisY.Maximum = chartUnitCostMaxValue;
             this.chart1.ChartAreas[areaNameUnitCost].AxisY.LabelStyle.Format = "0";
 
             for (int playerIndex = 0; playerIndex < playersCount; playerIndex++)
             {
-                string playerNameChart2 = lstFirmNames[playerIndex];
+                string chartFirmName = lstFirmNames[playerIndex];
                 List<object[]> roundsWithTech
                         = GameModel.GetTechnologiesUsedAtAllRounds(lstPlayerNames[playerIndex],
                                  _lstGameData);
 
-                string lineNameUnitCost = $"{playerNameChart2}: Себестоимость";
+                string lineNameUnitCost = $"{chartFirmName}: Себестоимость";
                 chart1.Series.Add(lineNameUnitCost);
                 chart1.Series[lineNameUnitCost].ChartArea = areaNameUnitCost;
                 chart1.Series[lineNameUnitCost].ChartType = SeriesChartType.Line;
-                chart1.Series[lineNameUnitCost].LegendText = playerNameChart2;
+                chart1.Series[lineNameUnitCost].LegendText = chartFirmName;
                 // Создадим Line-series для показателя причинной связи
                 chart1.Series[lineNameUnitCost].MarkerStyle = MarkerStyle.Circle;
                 chart1.Series[lineNameUnitCost].MarkerSize = 5;
@@ -519,13 +519,13 @@ namespace InnovativeTechnologies
                     if (roundNumber == currentRoundNumber)
                     {
                         chart1.Series[lineNameUnitCost].Points[roundIndex].Label
-                                = $"{playerNameChart2}: {unitCostValue.ToString("0")}";
+                                = $"{chartFirmName}: {unitCostValue.ToString("0")}";
                     }
 
                     if (roundNumber == currentRoundNumber)
                     {
                         chart1.Series[lineNameUnitCost].Points[roundIndex].Label
-                                = $"{playerNameChart2}: {unitCostValue.ToString("0")}";
+                                = $"{chartFirmName}: {unitCostValue.ToString("0")}";
                         chart1.Series[lineNameUnitCost].Points[roundIndex]["LabelStyle"] = "Right";
                         chart1.Series[lineNameUnitCost].Points[roundIndex].Font
                                 = new Font("Trebuchet MS", 8, FontStyle.Bold);
@@ -544,17 +544,17 @@ namespace InnovativeTechnologies
             //вывод второй области графика на экран
             for (int playerIndex = 0; playerIndex < playersCount; playerIndex++)
             {
-                string playerNameChart2 = lstFirmNames[playerIndex];
+                string chartFirmName = lstFirmNames[playerIndex];
                 List<object[]> roundsWithTech = GameModel.GetTechnologiesUsedAtAllRounds(
                                 lstPlayerNames[playerIndex],
                                 this._lstGameData
                 );
 
-                string lineNamePrice = $"{playerNameChart2}: Цена";
+                string lineNamePrice = $"{chartFirmName}: Цена";
                 chart1.Series.Add(lineNamePrice);
                 chart1.Series[lineNamePrice].ChartArea = areaNamePrice;
                 chart1.Series[lineNamePrice].ChartType = SeriesChartType.Line;
-                chart1.Series[lineNamePrice].LegendText = playerNameChart2;
+                chart1.Series[lineNamePrice].LegendText = chartFirmName;
                 // Создадим Line-series для показателя следственной связи
                 chart1.Series[lineNamePrice].ChartType = SeriesChartType.Line;
                 chart1.Series[lineNamePrice].MarkerStyle = MarkerStyle.Circle;
@@ -580,7 +580,7 @@ namespace InnovativeTechnologies
                     if (roundNumber == currentRoundNumber)
                     {
                         chart1.Series[lineNamePrice].Points[roundIndex].Label
-                                = $"{playerNameChart2}: {priceValue.ToString("0")}";
+                                = $"{chartFirmName}: {priceValue.ToString("0")}";
                         chart1.Series[lineNamePrice].Points[roundIndex]["LabelStyle"] = "Right";
                         chart1.Series[lineNamePrice].Points[roundIndex].Font
                                 = new Font("Trebuchet MS", 8, FontStyle.Bold);
