@@ -71,7 +71,7 @@ namespace InnovativeTechnologies{
             chart1.ChartAreas[totalSalesChartArea].AxisX.Maximum = totalRounds;
             double totalSalesPlotAxisYLowerLdInPercent = .1;
             double totalSalesPlotAxisYUpperLdInPercent = .1;
-            double totalSalesPlotAxisYMinimum = Math.Round(GameModel.GetMetricAbsoluteMinimum("TotalSales", _lstGameData), 2) * (1.0 - 1.0 * totalSalesPlotAxisYLowerLdInPercent);
+            double totalSalesPlotAxisYMinimum = Math.Round(GameModel.GetMetricAbsoluteMinimum("TotalSales", _lstGameData), 2) * (1.0 - totalSalesPlotAxisYLowerLdInPercent);
             double totalSalesPlotAxisYMaximum = Math.Round(GameModel.GetMetricAbsoluteMaximum("TotalSales", _lstGameData), 2) * (1 + totalSalesPlotAxisYUpperLdInPercent);
             chart1.ChartAreas[totalSalesChartArea].AxisY.Minimum = totalSalesPlotAxisYMinimum;
             chart1.ChartAreas[totalSalesChartArea].AxisY.Maximum = totalSalesPlotAxisYMaximum;

@@ -68,7 +68,7 @@ namespace InnovativeTechnologies
             dMinOffsetPercent = 0.1;
             dMaxOffsetPercent = 0.1;
 
-            double dMinRevYValue = Math.Round(GameModel.GetMetricAbsoluteMinimum("Revenue", _lstGameData), 2) * (1.0 - 1.0 * dMinOffsetPercent);
+            double dMinRevYValue = Math.Round(GameModel.GetMetricAbsoluteMinimum("Revenue", _lstGameData), 2) * (1.0 - dMinOffsetPercent);
             double dMaxRevYValue = Math.Round(GameModel.GetMetricAbsoluteMaximum("Revenue", _lstGameData), 2) * (1.0 + dMaxOffsetPercent);
             chart1.ChartAreas[areaName_Revenue].AxisY.Minimum = dMinRevYValue;
             chart1.ChartAreas[areaName_Revenue].AxisY.Maximum = dMaxRevYValue;

@@ -68,9 +68,9 @@ namespace InnovativeTechnologies
             const double yMarketShareMaxOffset = 0.1;
 
             var yMarketShareMin = Math.Round(GameModel.GetMetricAbsoluteMinimum("MarketShare", _lstGameData), 2)*
-                                  (1 - (1)*yMarketShareMinOffset);
+                                  (1 - yMarketShareMinOffset);
             var yMarketShareMax = Math.Round(GameModel.GetMetricAbsoluteMaximum("MarketShare", _lstGameData), 2)*
-                                  (1 + 1*yMarketShareMaxOffset);
+                                  (1 + yMarketShareMaxOffset);
 
             if (Math.Abs(yMarketShareMin) < 0.001 && Math.Abs(yMarketShareMax) < 0.001)
             {
@@ -90,9 +90,9 @@ namespace InnovativeTechnologies
             const double yCostMaxOffset = 0.1;
 
             var yCostMin = Math.Round(GameModel.GetMetricAbsoluteMinimum("UnitCost", _lstGameData), 2)*
-                           (1 - (2)*yCostMinOffset);
+                           (1 - 2*yCostMinOffset);
             var yCostMax = Math.Round(GameModel.GetMetricAbsoluteMaximum("UnitCost", _lstGameData), 2)*
-                           (1 + 1*yCostMaxOffset);
+                           (1 + yCostMaxOffset);
 
             chart1.ChartAreas[unitCost].AxisY.LabelStyle.Format = "0";
             chart1.ChartAreas[unitCost].AxisY.Minimum = yCostMin;
@@ -276,9 +276,9 @@ namespace InnovativeTechnologies
             const double yCostMaxOffset = 0.1;
 
             var yCostMin = Math.Round(GameModel.GetMetricAbsoluteMinimum("UnitCost", _lstGameData), 2)*
-                           (1 - (2)*yCostMinOffset);
+                           (1 - 2*yCostMinOffset);
             var yCostMax = Math.Round(GameModel.GetMetricAbsoluteMaximum("UnitCost", _lstGameData), 2)*
-                           (1 + 1*yCostMaxOffset);
+                           (1 + yCostMaxOffset);
 
             chart1.ChartAreas[unitCost].AxisY.Minimum = yCostMin;
             chart1.ChartAreas[unitCost].AxisY.Maximum = yCostMax;
@@ -291,9 +291,9 @@ namespace InnovativeTechnologies
             const double yProfitMaxOffset = 0.1;
 
             var yProfitMin = Math.Round(GameModel.GetMetricAbsoluteMinimum("UnitProfit", _lstGameData), 2)*
-                             (1 - (1)*yProfitMinOffset);
+                             (1 - yProfitMinOffset);
             var yProfitMax = Math.Round(GameModel.GetMetricAbsoluteMaximum("UnitProfit", _lstGameData), 2)*
-                             (1 + 1*yProfitMaxOffset);
+                             (1 + yProfitMaxOffset);
 
             chart1.ChartAreas[unitProfit].AxisY.Minimum = yProfitMin;
             chart1.ChartAreas[unitProfit].AxisY.Maximum = yProfitMax;
@@ -484,9 +484,9 @@ namespace InnovativeTechnologies
             const double yCostMaxOffset = 0.1;
 
             var yCostMin = Math.Round(GameModel.GetMetricAbsoluteMinimum("UnitCost", _lstGameData), 2)*
-                           (1 - (2)*yCostMinOffset);
+                           (1 - 2*yCostMinOffset);
             var yCostMax = Math.Round(GameModel.GetMetricAbsoluteMaximum("UnitCost", _lstGameData), 2)*
-                           (1 + 1*yCostMaxOffset);
+                           (1 + yCostMaxOffset);
 
             chart1.ChartAreas[unitCost].AxisY.Minimum = yCostMin;
             chart1.ChartAreas[unitCost].AxisY.Maximum = yCostMax;
@@ -499,9 +499,9 @@ namespace InnovativeTechnologies
             const double ySalesMaxOffset = 0.1;
 
             var ySalesMin = Math.Round(GameModel.GetMetricAbsoluteMinimum("Sales", _lstGameData), 2)*
-                            (1 - (1)*ySalesMinOffset);
+                            (1 - ySalesMinOffset);
             var ySalesMax = Math.Round(GameModel.GetMetricAbsoluteMaximum("Sales", _lstGameData), 2)*
-                            (1 + 1*ySalesMaxOffset);
+                            (1 + ySalesMaxOffset);
 
             chart1.ChartAreas[sales].AxisY.Minimum = ySalesMin;
             chart1.ChartAreas[sales].AxisY.Maximum = ySalesMax;
