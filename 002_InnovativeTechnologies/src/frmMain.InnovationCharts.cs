@@ -13,7 +13,7 @@ namespace InnovativeTechnologies
     {
         private void AddLifecycleMomentsToChart(Chart chart, double maxChartY, double deltaRangeY)
         {
-            var pC = 0.002;
+            var labelMarginShare = 0.002;
             var arrLcStageZones = _lcStages.Select(lcStage => new LifecycleStageZone(lcStage, Color.Transparent)).ToArray();
             for (var i = 0; i <= arrLcStageZones.Length - 1; i++)
             {
@@ -37,7 +37,7 @@ namespace InnovativeTechnologies
                         txtAnnot.Font = new Font(txtAnnotFontName, txtAnnotFontSize, txtAnnotFontStyle);
                         txtAnnot.ForeColor = txtAnnotColor;
                         txtAnnot.X = (1 + arrLcStageZones[ix].Stage.EndMoment)/2.0 - 1;
-                        txtAnnot.Y = maxChartY - deltaRangeY*(1 - pC);
+                        txtAnnot.Y = maxChartY - deltaRangeY*(1 - labelMarginShare);
                         chart.Annotations.Add(txtAnnot);
                     }
                     else
@@ -49,7 +49,7 @@ namespace InnovativeTechnologies
                         txtAnnot1.Font = new Font(txtAnnotFontName, txtAnnotFontSize, txtAnnotFontStyle);
                         txtAnnot1.ForeColor = txtAnnotColor;
                         txtAnnot1.X = 1.025;
-                        txtAnnot1.Y = maxChartY - deltaRangeY*pC;
+                        txtAnnot1.Y = maxChartY - deltaRangeY*labelMarginShare;
                         chart.Annotations.Add(txtAnnot1);
                     }
 
@@ -73,7 +73,7 @@ namespace InnovativeTechnologies
                     txtAnnot.Font = new Font(txtAnnotFontName, txtAnnotFontSize, txtAnnotFontStyle);
                     txtAnnot.ForeColor = txtAnnotColor;
                     txtAnnot.X = (arrLcStageZones[ix].Stage.StartMoment + arrLcStageZones[ix].Stage.EndMoment)/2.0 - 0.5;
-                    txtAnnot.Y = maxChartY - deltaRangeY*pC;
+                    txtAnnot.Y = maxChartY - deltaRangeY*labelMarginShare;
                     chart.Annotations.Add(txtAnnot);
 
                     chart.Series.Add(arrLcStageZones[ix].Stage.Name);
@@ -95,7 +95,7 @@ namespace InnovativeTechnologies
                     txtAnnot.Font = new Font(txtAnnotFontName, txtAnnotFontSize, txtAnnotFontStyle);
                     txtAnnot.ForeColor = txtAnnotColor;
                     txtAnnot.X = (arrLcStageZones[ix].Stage.StartMoment + arrLcStageZones[ix].Stage.EndMoment)/2.0 - 1;
-                    txtAnnot.Y = maxChartY - deltaRangeY*pC;
+                    txtAnnot.Y = maxChartY - deltaRangeY*labelMarginShare;
                     chart.Annotations.Add(txtAnnot);
 
                     chart.Series.Add(arrLcStageZones[ix].Stage.Name);
@@ -148,7 +148,7 @@ namespace InnovativeTechnologies
 
 
             // Marketing gains for individual players
-            var lstMetricByPlayerYourPlayer =
+            var lstPlayerMarketingCost =
                 GameModel.GetMetricValuesAllRounds(AppCtrl.CurrentLoggedInUserName, "MarketingCost",
                     _lstGameData);
 
@@ -273,10 +273,10 @@ namespace InnovativeTechnologies
             chart1.Series[playerMarketForAllPeriods].ChartType = SeriesChartType.Column;
             chart1.Series[playerMarketForAllPeriods]["PointWidth"] = "0.2";
             var indx = -1;
-            for (var i = 0; i < lstMetricByPlayerYourPlayer.Count; i++)
+            for (var i = 0; i < lstPlayerMarketingCost.Count; i++)
             {
-                var round = (int) lstMetricByPlayerYourPlayer[i][0];
-                var value = lstMetricByPlayerYourPlayer[i][1];
+                var round = (int) lstPlayerMarketingCost[i][0];
+                var value = lstPlayerMarketingCost[i][1];
 
                 chart1.Series[playerMarketForAllPeriods].Points.AddXY(round, value);
                 indx++;
