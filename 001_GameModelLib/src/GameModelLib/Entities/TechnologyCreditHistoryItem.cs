@@ -82,17 +82,17 @@ namespace GameModelLib
 
         public TechnologyCreditHistoryItem Clone()
         {
-            TechnologyCreditHistoryItem _app = new TechnologyCreditHistoryItem();
-            _app.TechnologyName = _technologyName;
-            _app.TechnologyStartHistoryMoment = _technologyStartHistoryMoment;
-            _app.TechnologyStartUseMoment = _technologyStartUseMoment;
-            _app.TechnologyEndUseMoment = _technologyEndUseMoment;
-            _app.TechnologyEndCreditMoment = _technologyEndCreditMoment;
-            _app.CreditValue = _creditValue;
-            _app.CreditDuration = _creditDuration;
-            _app.MonthPayment = _monthPayment;
-            _app.UnitEconomyPercent = _unitEconomyPercent;
-            return _app;
+            TechnologyCreditHistoryItem _tchi = new TechnologyCreditHistoryItem();
+            _tchi.TechnologyName = _technologyName;
+            _tchi.TechnologyStartHistoryMoment = _technologyStartHistoryMoment;
+            _tchi.TechnologyStartUseMoment = _technologyStartUseMoment;
+            _tchi.TechnologyEndUseMoment = _technologyEndUseMoment;
+            _tchi.TechnologyEndCreditMoment = _technologyEndCreditMoment;
+            _tchi.CreditValue = _creditValue;
+            _tchi.CreditDuration = _creditDuration;
+            _tchi.MonthPayment = _monthPayment;
+            _tchi.UnitEconomyPercent = _unitEconomyPercent;
+            return _tchi;
         }
     }
 }
